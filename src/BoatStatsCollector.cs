@@ -1,0 +1,7 @@
+/*
+ * A component with no fields or behaviour of its own.
+ */
+using UnityEngine;
+
+public class BoatStatsCollector : MonoBehaviour {
+}
