@@ -121,7 +121,7 @@ public class BoatSelection : MonoBehaviour
         int price = GameConfig.BoatPrice(boat);
         var canvas = Dependencies.Get<GenericDialogManager>().Canvas.transform;
 
-        persistent.SavedData.Coins += price;
+        persistent.SavedData.Coins -= price;
         persistent.SavedData.AddBoat(boat);
         persistent.Save();
 
@@ -323,6 +323,7 @@ public class BoatSelection : MonoBehaviour
             BuyBoatBtn.gameObject.SetActive(true);
             BuyBoatBtn.GetComponent<fenladex.gui.Anim>().StartAnim(fenladex.gui.Anim.InOut.In);
             BuyBoatBtn.GetComponentInChildren<Text>().text = GameConfig.BoatPrice(selectedBoat).ToString();
+            rewardedAdPanel = Instantiate(RewardedAdPrefab, Dependencies.Get<GenericDialogManager>().Canvas.transform, false);
         }
 
         changeInProgress = false;

@@ -81,6 +81,7 @@ public class GenericDialogManager : MonoBehaviour {
 
     void OnButton(Dialog dialog) {
         dialog.Deffered.Resolve(dialog.Message);
+        Destroy(dialog.GameObj);
         if (queue.Contains(dialog)) {
             queue.Remove(dialog);
         }

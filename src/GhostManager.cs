@@ -36,6 +36,7 @@ public class GhostManager : MonoBehaviour
 
 	void Start ()
 	{
+		Dependencies.Set(this);
 		HasLoadedGhosts = false;
 
 		fenladex.LevelInfo level = Dependencies.Get<LevelManager>().CurrentLevel;

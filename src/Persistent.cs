@@ -66,7 +66,7 @@ public class Persistent : MonoBehaviour, IMeventListener<Mevent>
         SavedData.LastDailyRewardDate = t;
 	}
 
-    public void AddCoins(int coins, string customMessage)
+    public void AddCoins(int coins, string customMessage = null)
     {
         SavedData.Coins += coins;
         Dependencies.Get<GenericDialogManager>(false).AddCoinPopup(coins, SavedData.Coins, customMessage);

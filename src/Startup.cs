@@ -2,7 +2,8 @@
  * Sets up DOTween once, with tweens running on unscaled time. It caps the frame rate at 60. At
  * start, and again whenever the app regains focus or resumes, it recomputes which screen
  * orientations may autorotate, so landscape follows the result of
- * AndroidRotationLockUtil.AllowAutorotation.
+ * AndroidRotationLockUtil.AllowAutorotation. It keeps its (global) object across scene loads and,
+ * once started, leaves the boot scene for MainMenu through SceneLoader.
  */
 using UnityEngine;
 using DG.Tweening;
@@ -14,6 +15,7 @@ using DG.Tweening.Core.Enums;
 public class Startup : MonoBehaviour {
 
 	void Awake () {
+		DontDestroyOnLoad(gameObject);
 		DOTween.Init();
 		// Tweens ignore Time.timeScale, so fades keep running while game time is slowed or
 		// stopped.
@@ -26,6 +28,8 @@ public class Startup : MonoBehaviour {
 		Debug.Log("Startup");
 
 		CheckRotationLock();
+
+		Dependencies.Get<SceneLoader>().LoadScene(SceneLoader.SceneName.MainMenu);
 	}
 
 	private void OnApplicationFocus(bool hasFocus)

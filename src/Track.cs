@@ -63,7 +63,7 @@ public class Track : MonoBehaviour
 
 		racers = FindObjectsOfType<TrackRacer>();
 		Mevent levelStartMevent = new Mevent(Mevent.MeventType.LevelStart);
-		MeventDispatcher.Instance.DispatchMevent(levelStartMevent);
+		MeventDispatcher<Mevent>.Instance.DispatchMevent(levelStartMevent);
 	}
 
 	public StopWatch StopWatch
@@ -126,7 +126,7 @@ public class Track : MonoBehaviour
 		Mevent levelMevent = new Mevent(Mevent.MeventType.LevelComplete);
 		levelMevent.Time = stopWatch.TimeSinceStartFloat;
 		levelMevent.PlayerPlacement = playerPlacement;
-		MeventDispatcher.Instance.DispatchMevent(levelMevent);
+		MeventDispatcher<Mevent>.Instance.DispatchMevent(levelMevent);
 	}
 
 	public int GetRacerPlacement (TrackRacer racer)

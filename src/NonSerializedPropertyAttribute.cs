@@ -1,0 +1,5 @@
+/*
+ * Marks a computed property as not part of the saved data.
+ */
+public class NonSerializedPropertyAttribute : System.Attribute {
+}

@@ -1,0 +1,5 @@
+/*
+ * The in-app products SavedData records as bought.
+ */
+public enum ProductId {
+}

@@ -1,0 +1,89 @@
+// Stand-ins for Unity's services: Analytics (events are logged), RemoteSettings (there is no remote server: Updated is
+// raised once, on the frame after the first subscription, with no remote values, so the getters give the defaults
+// passed), Advertisements (no ad network: Show logs the placement and answers Finished on the next frame) and
+// Assertions.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.Analytics
+{
+    public enum AnalyticsResult { Ok, InvalidData }
+
+    public static class Analytics
+    {
+        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+        {
+            if (string.IsNullOrEmpty(customEventName)) return AnalyticsResult.InvalidData;
+            var data = eventData == null ? "" : string.Join(", ", eventData.Select(p => p.Key + "=" + p.Value));
+            Debug.Log("Analytics.CustomEvent " + customEventName + " {" + data + "}");
+            return AnalyticsResult.Ok;
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    public static class RemoteSettings
+    {
+        static Action updated;
+        static bool fetching;
+        static RemoteSettings() { Host.Resetting += () => { updated = null; fetching = false; }; }
+
+        /// <summary>The first subscription starts the fetch, which ends on the next frame without remote values.</summary>
+        public static event Action Updated
+        {
+            add
+            {
+                updated += value;
+                if (fetching) return;
+                fetching = true;
+                Host.Schedule(() => updated?.Invoke());
+            }
+            remove => updated -= value;
+        }
+
+        // No remote value ever arrives, so each key reads as absent.
+        public static bool GetBool(string key, bool defaultValue) => defaultValue;
+        public static int GetInt(string key, int defaultValue) => defaultValue;
+        public static float GetFloat(string key, float defaultValue) => defaultValue;
+    }
+}
+
+namespace UnityEngine.Advertisements
+{
+    public enum ShowResult { Failed, Skipped, Finished }
+
+    public class ShowOptions
+    {
+        public Action<ShowResult> resultCallback { get; set; }
+    }
+
+    public static class Advertisement
+    {
+        /// <summary>There is no network to wait for: an ad is always ready.</summary>
+        public static bool IsReady(string placementId = null) => true;
+
+        public static void Show(string placementId = null, ShowOptions showOptions = null)
+        {
+            Debug.Log("Advertisement.Show " + (placementId ?? "(default placement)"));
+            Host.Schedule(() => showOptions?.resultCallback?.Invoke(ShowResult.Finished));
+        }
+    }
+}
+
+namespace UnityEngine.Assertions
+{
+    public class AssertionException : Exception
+    {
+        public AssertionException(string message) : base(message) { }
+    }
+
+    public static class Assert
+    {
+        public static void IsTrue(bool condition, string message = null)
+        {
+            if (!condition) throw new AssertionException("Value was False. " + message);
+        }
+    }
+}
