@@ -16,7 +16,8 @@ public class Commands
     // Runs one command and returns what it has to say (empty for none):
     //   wait SECONDS | click NAME | down NAME | up NAME | key KEY | hold KEY | release KEY
     //   drag X1 Y1 X2 Y2 SECONDS | show | quit
-    // NAME is an object name or the end of its path ("Panel/CloseBtn"), optionally "#N" for the Nth active match.
+    // NAME is an object name or the end of its path ("Panel/CloseBtn"; "(Clone)" may be left out), optionally "#N" for
+    // the Nth active match (those with a Button first).
     public string Run(string line)
     {
         var a = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
@@ -66,7 +67,7 @@ public class Commands
         if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth)) name = name.Substring(0, hash);
         else nth = 1;
         var all = UnityEngine.Object.FindObjectsOfType<Transform>()
-            .Where(t => t.gameObject.activeInHierarchy && (t.name == name || Path(t).EndsWith("/" + name)))
+            .Where(t => t.gameObject.activeInHierarchy && ("/" + Path(t)).Replace("(Clone)", "").EndsWith("/" + name.Replace("(Clone)", "")))
             .Select(t => t.gameObject).ToList();
         var withButton = all.Where(g => g.GetComponent<Button>() != null).ToList();
         var pick = withButton.Count > 0 ? withButton : all;
@@ -98,7 +99,7 @@ public class Commands
         foreach (var b in UnityEngine.Object.FindObjectsOfType<Selectable>())
             if (b.isActiveAndEnabled && (b is Button || b is Toggle))
                 sb.AppendLine("  " + (b is Toggle tg ? (tg.isOn ? "toggle[x] " : "toggle[ ] ") : "button ") + Path(b.transform)
-                    + (b.interactable ? "" : " (not interactable)") + (b.image != null && b.image.sprite != null ? " [" + b.image.sprite.name + "]" : ""));
+                    + (b.interactable ? "" : " (not interactable)") + (b.image != null && b.image.sprite != null && b.image.sprite.name != b.name ? " [" + b.image.sprite.name + "]" : ""));
         var boat = Dependencies.Get<Game>(false)?.PlayerSailBoat;
         if (boat != null)
         {

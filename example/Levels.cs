@@ -9,13 +9,15 @@ using static SceneKit;
 
 public static class Levels
 {
-    // The wind blows toward +z in every level; the chase camera sits behind (-z), so downwind is "up the screen".
-    static readonly Vector3 Wind = Vector3.forward;
+    // The wind blows toward +z, turned by the level's yaw; the chase camera sits behind (-z), so downwind is "up the
+    // screen". Dead downwind the sail can't choose a side (it flaps from one to the other and gives no push), so the
+    // downwind courses run 15 degrees off the wind, the sail out on one side.
     const float WindSpeed = 5;
+    static Vector3 WindFrom(float yaw) => Quaternion.Euler(0, yaw, 0) * Vector3.forward;
 
     // Checkpoint 0 is the start (where the boat spawns, facing checkpoint 1); TrackRacer triggers within 3 units.
     // Level_1: a straight run downwind (the wind behind the boat), so a trimmed sail alone reaches every checkpoint.
-    static readonly Vector3[] Level1 = { P(0, 0), P(0, 60), P(0, 120), P(0, 180), P(0, 240) };
+    static readonly Vector3[] Level1 = { P(0, 0), P(0, 60), P(3, 120), P(3.9f, 180), P(4.8f, 240) };
     // Level_2: a zig-zag of broad reaches across the wind: the player must steer to each checkpoint.
     static readonly Vector3[] Level2 = { P(0, 0), P(0, 50), P(45, 100), P(45, 150), P(-5, 200), P(-5, 250) };
     // Level_3, the large class: a longer run dead downwind, where the spinnaker adds its push.
@@ -25,16 +27,16 @@ public static class Levels
 
     public static void Register()
     {
-        Host.RegisterScene("Level_Tutorial", () => Build(null, Mode.Tutorial));
-        Host.RegisterScene("Level_FreeRoam", () => Build(null, Mode.FreeRoam));
-        Host.RegisterScene("Level_1", () => Build(Level1, Mode.Race));
-        Host.RegisterScene("Level_2", () => Build(Level2, Mode.Race));
-        Host.RegisterScene("Level_3", () => Build(Level3, Mode.Race));
+        Host.RegisterScene("Level_Tutorial", () => Build(null, Mode.Tutorial, 15));
+        Host.RegisterScene("Level_FreeRoam", () => Build(null, Mode.FreeRoam, 15));
+        Host.RegisterScene("Level_1", () => Build(Level1, Mode.Race, 5));
+        Host.RegisterScene("Level_2", () => Build(Level2, Mode.Race, 0));
+        Host.RegisterScene("Level_3", () => Build(Level3, Mode.Race, 15));
     }
 
     enum Mode { Race, FreeRoam, Tutorial }
 
-    static void Build(Vector3[] track, Mode mode)
+    static void Build(Vector3[] track, Mode mode, float windYaw)
     {
         var cam = Obj("Main Camera", (GameObject)null, typeof(Camera), typeof(AudioListener), typeof(CameraFovScreenRatio));
         cam.tag = "MainCamera";
@@ -44,7 +46,7 @@ public static class Levels
         cam.At(0, 8, -14);
 
         var wind = Add<WindManager>("WindManager", null);
-        wind.InititalWindDirection = Wind;
+        wind.InititalWindDirection = WindFrom(windYaw);
         wind.InitialWindSpeed = WindSpeed;
 
         var water = Add<WaterGrid>("WaterGrid", null);
@@ -54,7 +56,7 @@ public static class Levels
 
         // The game object: the player's spawn (facing the first checkpoint) and the ghosts.
         var start = track != null ? track[0] : Vector3.zero;
-        var toFirst = track != null ? track[1] - track[0] : Wind;
+        var toFirst = track != null ? track[1] - track[0] : Vector3.forward;
         var spawn = Obj("PlayerSpawn").At(start.x, 0, start.z, Mathf.Atan2(toFirst.x, toFirst.z) * Mathf.Rad2Deg);
         var gameGo = Obj("Game");
         var game = gameGo.AddComponent<Game>();

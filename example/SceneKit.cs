@@ -88,18 +88,7 @@ public static class SceneKit
     // Blank placeholder art: plain named asset objects.
     public static T Asset<T>(string name) where T : UnityEngine.Object
     {
-        T a;
-        try { a = (T)Activator.CreateInstance(typeof(T), true); }
-        catch (MissingMethodException)
-        {
-            // e.g. Material(Shader/Material): the fewest-argument constructor with blank arguments.
-            var ctor = typeof(T).GetConstructors(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)[0];
-            var ps = ctor.GetParameters();
-            var args = new object[ps.Length];
-            for (int i = 0; i < ps.Length; i++)
-                args[i] = ps[i].ParameterType == typeof(string) ? name : ps[i].ParameterType.IsValueType ? Activator.CreateInstance(ps[i].ParameterType) : null;
-            a = (T)ctor.Invoke(args);
-        }
+        var a = typeof(T) == typeof(Material) ? (T)(object)new Material((Shader)null) : (T)Activator.CreateInstance(typeof(T), true);
         a.name = name;
         return a;
     }
@@ -114,15 +103,12 @@ public static class SceneKit
         Field(target.GetType(), field).SetValue(target, value);
         return target;
     }
-    public static object Get(object target, string field) => Field(target.GetType(), field).GetValue(target);
 
     static FieldInfo Field(Type type, string field)
     {
         for (var t = type; t != null; t = t.BaseType)
-        {
-            var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) return f;
-        }
+            if (t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f)
+                return f;
         throw new MissingFieldException(type.Name, field);
     }
 
@@ -131,6 +117,13 @@ public static class SceneKit
         var keys = new Keyframe[timeValuePairs.Length / 2];
         for (int i = 0; i < keys.Length; i++) keys[i] = new Keyframe(timeValuePairs[2 * i], timeValuePairs[2 * i + 1]);
         return new AnimationCurve(keys);
+    }
+
+    // A UI object's size (RectTransform.sizeDelta).
+    public static GameObject Size(this GameObject go, float w, float h)
+    {
+        go.GetComponent<RectTransform>().sizeDelta = new Vector2(w, h);
+        return go;
     }
 
     // Position / rotation shorthands for placing objects.

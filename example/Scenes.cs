@@ -171,7 +171,7 @@ public static class Scenes
     // A panel prefab (under the Menu or the Hud) with its close button.
     public static GameObject PanelPrefab(string name, string title)
     {
-        var p = UIPrefab(name, typeof(Image));
+        var p = UIPrefab(name, typeof(Image)).Size(900, 1400);
         Text("Title", p, title);
         Button("CloseBtn", p, "X").gameObject.AddComponent<ClosePanelButton>().Panel = p;
         return p;
@@ -198,6 +198,7 @@ public static class Scenes
         for (int i = 0; i < buttons.Length; i++)
         {
             var b = buttons[i] = Button(MenuButtons[i], menuGo, MenuButtons[i].Replace("Btn", ""));
+            b.gameObject.Size(500, 100);
             b.gameObject.At(0, 300 - 110 * i, 0);
             Slide(b.gameObject, i % 2 == 0 ? -900 : 900, false, 0.05f * i);
             b.gameObject.AddComponent<SillyButton>();

@@ -9,8 +9,8 @@ using System.Collections.Generic;
 [System.Serializable]
 public class SavedData
 {
-	[NonSerialized]
-	public const int DataFormatVersion = 3;
+	// A read-only property: LitJson writes public constants too, and reading one back throws.
+	public static int DataFormatVersion => 3;
 	public enum SocialStatusType
 	{
 		Unknown,

@@ -52,7 +52,7 @@ public class TrackingWrapper : MonoBehaviour {
 		});
 	}
 
-	public void LogEvent(string eventCategory, string eventAction, string eventLabel, long value) {
+	public void LogEvent(string eventCategory, string eventAction, string eventLabel, long value = 0) {
 		google.TrackEvent(eventCategory, eventAction, eventLabel, value);
 		Analytics.CustomEvent(eventCategory, new Dictionary<string, object>(){
 			{ "eventAction",	eventAction },

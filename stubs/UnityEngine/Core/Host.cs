@@ -21,7 +21,7 @@ namespace UnityEngine
         internal static string pendingScene;
         static readonly List<Component> starts = new List<Component>(), updates = new List<Component>(),
             fixeds = new List<Component>(), lates = new List<Component>();
-        static List<Action> scheduled = new List<Action>();
+        static List<Action> scheduled = new List<Action>(), running = new List<Action>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static double fixedAccum;
         static bool anyDestroyed, quitting;
@@ -79,8 +79,9 @@ namespace UnityEngine
         public static void Frame()
         {
             if (HasQuit) return;
-            var acts = scheduled; scheduled = new List<Action>();
-            foreach (var a in acts) Safe(a, null);
+            (running, scheduled) = (scheduled, running);
+            foreach (var a in running) Safe(a, null);
+            running.Clear();
             Input.BeginFrame();
             Time.frameCount++;
             Time.unscaledDelta = FrameStep;

@@ -50,9 +50,11 @@ namespace UnityEngine
             var found = new List<T>();
             foreach (var go in Host.objects)
             {
-                if (go.destroyed || !go.activeInHierarchy || go.isTemplate) continue;
+                if (go.destroyed || !go.activeH) continue;
+                int before = found.Count;
                 if (go is T g) found.Add(g);
                 foreach (var c in go.components) if (c is T t && !c.destroyed) found.Add(t);
+                if (found.Count > before && go.isTemplate) found.RemoveRange(before, found.Count - before);
             }
             return found.ToArray();
         }

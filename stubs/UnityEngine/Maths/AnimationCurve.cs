@@ -36,18 +36,6 @@ namespace UnityEngine
             }
         }
         public int length => m_Curve.Length;
-        public Keyframe this[int index] => m_Curve[index];
-
-        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
-        public int AddKey(Keyframe key)
-        {
-            var k = m_Curve;
-            if (Array.Exists(k, e => e.time == key.time)) return -1;
-            Array.Resize(ref k, k.Length + 1);
-            k[k.Length - 1] = key;
-            keys = k;
-            return Array.FindIndex(m_Curve, e => e.time == key.time);
-        }
 
         public float Evaluate(float time)
         {
@@ -66,13 +54,5 @@ namespace UnityEngine
             return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * dt * a.outTangent
                  + (-2 * s3 + 3 * s2) * b.value + (s3 - s2) * dt * b.inTangent;
         }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float t = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, t, t), new Keyframe(timeEnd, valueEnd, t, t));
-        }
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
-            new AnimationCurve(new Keyframe(timeStart, valueStart, 0, 0), new Keyframe(timeEnd, valueEnd, 0, 0));
     }
 }

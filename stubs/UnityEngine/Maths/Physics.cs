@@ -40,10 +40,7 @@ namespace UnityEngine
     public abstract class Collider : Component
     {
         [SerializeField] bool m_Enabled = true;
-        [SerializeField] bool m_IsTrigger;
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-        public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 
         internal Vector3 WorldCenter => transform.TransformPoint(LocalCenter);
         internal float WorldRadius
@@ -70,16 +67,6 @@ namespace UnityEngine
         }
     }
 
-    public class SphereCollider : Collider
-    {
-        [SerializeField] Vector3 m_Center;
-        [SerializeField] float m_Radius = 0.5f;
-        public Vector3 center { get => m_Center; set => m_Center = value; }
-        public float radius { get => m_Radius; set => m_Radius = value; }
-        protected override Vector3 LocalCenter => m_Center;
-        protected override float LocalRadius => m_Radius;
-    }
-
     /// <summary>A box, queried as the sphere through its largest half extent.</summary>
     public class BoxCollider : Collider
     {
@@ -90,27 +77,10 @@ namespace UnityEngine
         protected override float LocalRadius => Math.Max(m_Size.x, Math.Max(m_Size.y, m_Size.z)) / 2f;
     }
 
-    public class CapsuleCollider : Collider
-    {
-        [SerializeField] Vector3 m_Center;
-        [SerializeField] float m_Radius = 0.5f, m_Height = 2f;
-        [SerializeField] int m_Direction = 1;
-        public Vector3 center { get => m_Center; set => m_Center = value; }
-        public float radius { get => m_Radius; set => m_Radius = value; }
-        public float height { get => m_Height; set => m_Height = value; }
-        public int direction { get => m_Direction; set => m_Direction = value; }
-        protected override Vector3 LocalCenter => m_Center;
-        protected override float LocalRadius => Math.Max(m_Radius, m_Height / 2f);
-    }
-
-    /// <summary>A mesh, queried as the sphere around its vertices' box (radius 0.5 without a mesh).</summary>
+    /// <summary>A mesh collider, queried as a sphere of radius 0.5 (scaled) about its pivot: no geometry is read here.</summary>
     public class MeshCollider : Collider
     {
-        [SerializeField] Mesh m_Mesh;
-        [SerializeField] bool m_Convex;
-        public Mesh sharedMesh { get => m_Mesh; set => m_Mesh = value; }
-        public bool convex { get => m_Convex; set => m_Convex = value; }
-        protected override Vector3 LocalCenter => m_Mesh != null ? m_Mesh.BoxCenter : Vector3.zero;
-        protected override float LocalRadius => m_Mesh != null ? m_Mesh.BoxRadius : 0.5f;
+        protected override Vector3 LocalCenter => Vector3.zero;
+        protected override float LocalRadius => 0.5f;
     }
 }

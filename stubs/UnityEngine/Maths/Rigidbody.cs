@@ -24,7 +24,6 @@ namespace UnityEngine
         [SerializeField] Vector3 m_Inertia = Vector3.one / 6f;
         [SerializeField] bool m_InertiaSet;
         [SerializeField] Vector3 m_CenterOfMass;
-        [SerializeField] Quaternion m_InertiaRotation = Quaternion.identity;
 
         Vector3 linAcc, linDv, angAcc, angDv;        // accumulated until the next step
         Vector3? movePos; Quaternion? moveRot;       // MovePosition / MoveRotation targets for the next step
@@ -47,7 +46,6 @@ namespace UnityEngine
             get => m_InertiaSet ? m_Inertia : m_Inertia * m_Mass;
             set { m_Inertia = value; m_InertiaSet = true; }
         }
-        public Quaternion inertiaTensorRotation { get => m_InertiaRotation; set => m_InertiaRotation = value; }
 
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
@@ -64,7 +62,6 @@ namespace UnityEngine
                 default: linDv += force; break;
             }
         }
-        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(rotation * force, mode);
 
         /// <summary>A world torque; Force and Impulse go through the inertia tensor, Acceleration and VelocityChange do not.</summary>
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
@@ -77,7 +74,6 @@ namespace UnityEngine
                 default: angDv += torque; break;
             }
         }
-        public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => AddTorque(rotation * torque, mode);
 
         /// <summary>The force at a world point: the force itself plus the torque (point - world centre of mass) x force.</summary>
         public void AddForceAtPosition(Vector3 force, Vector3 point, ForceMode mode = ForceMode.Force)
@@ -86,13 +82,10 @@ namespace UnityEngine
             AddTorque(Vector3.Cross(point - worldCenterOfMass, force), mode);
         }
 
-        public Vector3 GetPointVelocity(Vector3 worldPoint) =>
-            velocity + Vector3.Cross(angularVelocity, worldPoint - worldCenterOfMass);
-
-        // World torque -> world angular acceleration: R * I^-1 * R^-1 * torque, R the principal axes in world.
+        // World torque -> world angular acceleration: R * I^-1 * R^-1 * torque, R the body's rotation (principal axes).
         Vector3 InverseInertia(Vector3 torque)
         {
-            Quaternion r = rotation * m_InertiaRotation;
+            Quaternion r = rotation;
             Vector3 l = Quaternion.Inverse(r) * torque, i = inertiaTensor;
             return r * new Vector3(i.x > 0 ? l.x / i.x : 0f, i.y > 0 ? l.y / i.y : 0f, i.z > 0 ? l.z / i.z : 0f);
         }
@@ -134,10 +127,5 @@ namespace UnityEngine
     }
 
     /// <summary>What a collision reports to OnCollisionEnter (no collisions happen in this stand-in).</summary>
-    public class Collision
-    {
-        public Vector3 relativeVelocity { get; internal set; }
-        public Collider collider { get; internal set; }
-        public GameObject gameObject => collider != null ? collider.gameObject : null;
-    }
+    public class Collision { }
 }

@@ -12,11 +12,13 @@ namespace UnityEngine
             => new AudioClip { name = name, length = (float)lengthSamples / frequency };
     }
 
+    public class AudioListener : Behaviour { }
+
     public class AudioSource : Behaviour
     {
         [SerializeField] AudioClip m_Clip;
         [SerializeField] float m_Volume = 1f, m_Pitch = 1f;
-        public bool loop;
+        public bool loop, playOnAwake = true;
         bool playing;
         float endsAt;
 

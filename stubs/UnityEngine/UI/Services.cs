@@ -61,12 +61,9 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        /// <summary>There is no network to wait for: an ad is always ready.</summary>
-        public static bool IsReady(string placementId = null) => true;
-
-        public static void Show(string placementId = null, ShowOptions showOptions = null)
+        public static void Show(string placementId, ShowOptions showOptions)
         {
-            Debug.Log("Advertisement.Show " + (placementId ?? "(default placement)"));
+            Debug.Log("Advertisement.Show " + placementId);
             Host.Schedule(() => showOptions?.resultCallback?.Invoke(ShowResult.Finished));
         }
     }

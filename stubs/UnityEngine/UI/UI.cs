@@ -22,6 +22,7 @@ namespace UnityEngine.UI
     {
         [SerializeField] Color m_Color = Color.white;
         public virtual Color color { get => m_Color; set => m_Color = value; }
+        public Material material;
     }
 
     public class Image : Graphic
@@ -73,6 +74,7 @@ namespace UnityEngine.UI
         [System.Serializable] public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
         [SerializeField] bool m_IsOn = true;
+        public Graphic graphic;
 
         /// <summary>Setting a different value raises onValueChanged.</summary>
         public bool isOn
