@@ -10,18 +10,23 @@ using static SceneKit;
 public static class Levels
 {
     // The wind blows toward +z, turned by the level's yaw; the chase camera sits behind (-z), so downwind is "up the
-    // screen". Dead downwind the sail can't choose a side (it flaps from one to the other and gives no push), so the
-    // downwind courses run 15 degrees off the wind, the sail out on one side.
+    // screen". Dead downwind the sail can't choose a side (it flips from one to the other each frame and gives no
+    // push), so the downwind courses keep the wind a few degrees off the stern, the sail out on one side. A boat
+    // with its sail out makes about 4.5 units/s; the sail's sideways push makes it drift about 0.85 degrees to the
+    // right of its heading, so the checkpoints after the first follow the course it really makes.
     const float WindSpeed = 5;
     static Vector3 WindFrom(float yaw) => Quaternion.Euler(0, yaw, 0) * Vector3.forward;
 
     // Checkpoint 0 is the start (where the boat spawns, facing checkpoint 1); TrackRacer triggers within 3 units.
-    // Level_1: a straight run downwind (the wind behind the boat), so a trimmed sail alone reaches every checkpoint.
+    // Level_1 (wind 5 degrees off): a straight run downwind, so a boat that only lets its sail out (early or a few
+    // seconds late) reaches every checkpoint: about 54 s.
     static readonly Vector3[] Level1 = { P(0, 0), P(0, 60), P(3, 120), P(3.9f, 180), P(4.8f, 240) };
-    // Level_2: a zig-zag of broad reaches across the wind: the player must steer to each checkpoint.
-    static readonly Vector3[] Level2 = { P(0, 0), P(0, 50), P(45, 100), P(45, 150), P(-5, 200), P(-5, 250) };
-    // Level_3, the large class: a longer run dead downwind, where the spinnaker adds its push.
-    static readonly Vector3[] Level3 = { P(0, 0), P(0, 80), P(0, 160), P(0, 240), P(0, 320) };
+    // Level_2 (wind dead astern of the course): a zig-zag of broad reaches 37 degrees either side of the wind, a
+    // turn of about 75 degrees at each checkpoint: the player must steer (about 55 s).
+    static readonly Vector3[] Level2 = { P(0, 0), P(30, 40), P(0, 80), P(30, 120), P(0, 160), P(30, 200) };
+    // Level_3, the large class (wind 5 degrees off): a run downwind, about 62 s with the sail alone and 57 s with the
+    // spinnaker up too (which pushes it a little further right: the checkpoints sit between the two courses).
+    static readonly Vector3[] Level3 = { P(0, 0), P(0, 70), P(3.2f, 140), P(4.5f, 210), P(5.8f, 280) };
 
     static Vector3 P(float x, float z) => new Vector3(x, 0, z);
 
@@ -31,7 +36,7 @@ public static class Levels
         Host.RegisterScene("Level_FreeRoam", () => Build(null, Mode.FreeRoam, 15));
         Host.RegisterScene("Level_1", () => Build(Level1, Mode.Race, 5));
         Host.RegisterScene("Level_2", () => Build(Level2, Mode.Race, 0));
-        Host.RegisterScene("Level_3", () => Build(Level3, Mode.Race, 15));
+        Host.RegisterScene("Level_3", () => Build(Level3, Mode.Race, 5));
     }
 
     enum Mode { Race, FreeRoam, Tutorial }
@@ -84,7 +89,7 @@ public static class Levels
 
     // Prefabs are templates outside every scene: made once, and again after a Host.Reset destroyed them.
     static GameObject waterTile, windVis, ghostComponents, boatName, loadingPanel, checkpoint, checkpointFx,
-        indicator, levelComplete, tableText, pausePanel, tutorialPrefab, sailTouchIcon, radialSteering, tankSteering, island;
+        indicator, levelComplete, tableText, pausePanel, tutorialPrefab, sailTouchIcon, radialSteering, tankSteering;
 
     static GameObject Cached(ref GameObject field, Func<GameObject> make) => field != null ? field : (field = make());
 

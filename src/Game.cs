@@ -19,6 +19,8 @@ public class Game : MonoBehaviour {
 
 	void Awake () {
 		Dependencies.Set<Game>(this);
+		// A level starts at normal speed, also after a race that ended with time eased to 0.
+		Time.timeScale = 1f;
 	}
 
 	void Start () {

@@ -49,6 +49,7 @@ public class GhostManager : MonoBehaviour
 
 		Time.timeScale = 0f;
 		if (ReuseLastGhostData && lastGhostData != null) {
+			ReuseLastGhostData = false;
 			loadingPromise = new Deferred<GhostStorage.Response>();
 			loadingPromise.Resolve(lastGhostData);
 		} else {
