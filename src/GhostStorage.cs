@@ -92,7 +92,9 @@ public class GhostStorage : MonoBehaviour
             data = www.text;
         }
 
-        var paths = JsonMapper.ToObject<Response>(data);
+        // LitJson throws on an answer it can't parse; that answer is then handled as null below.
+        Response paths = null;
+        try { paths = JsonMapper.ToObject<Response>(data); } catch (JsonException) { }
 
         if (paths == null)
         {

@@ -27,18 +27,25 @@ public abstract class Play : IDisposable
 
     // A fresh world signed in as `user` (null: sign-in fails) with `save` in its PlayerPrefs, the stand-in server when
     // `serve`, booted from "Loading" and waited on until the main menu is up (unless `toMenu` is false).
-    protected void Boot(string user = "Tester", SavedData save = null, bool serve = false, bool toMenu = true)
+    protected void Boot(string user = "Tester", SavedData save = null, bool serve = false, bool toMenu = true, int width = 1080, int height = 1920)
     {
         Environment.SetEnvironmentVariable("SOCIAL_USER", user);
         if (save != null)
             File.WriteAllText(Path.Combine(Dir, "PlayerPrefs.json"),
                 JsonMapper.ToJson(new Dictionary<string, string> { ["json" + SavedData.DataFormatVersion] = JsonMapper.ToJson(save) }));
         if (serve) server = StartServer(ServerDir);
-        Host.Reset(Dir);
-        Application.logMessageReceived += (c, s, t) => Logs.Add(t + ": " + c);
+        World(width, height);
         Scenes.Register();
         Host.Boot("Loading");
         if (toMenu) Loaded("MainMenu");
+    }
+
+    // An empty fresh world, its log kept in Logs.
+    protected void World(int width = 1080, int height = 1920)
+    {
+        Logs.Clear();
+        Host.Reset(Dir, width, height);
+        Application.logMessageReceived += (c, s, t) => Logs.Add(t + ": " + c);
     }
 
     static StandInServer.GhostServer StartServer(string dir)
@@ -46,6 +53,27 @@ public abstract class Play : IDisposable
         for (int i = 0; ; i++)
             try { return StandInServer.GhostServer.Start(dir); }
             catch (HttpListenerException) when (i < 100) { Thread.Sleep(100); } // the port is still held by another run
+    }
+
+    protected void StopServer() { server?.Dispose(); server = null; }
+
+    // A recorded path of `user` over `time` seconds sailing straight up Level_1's line (z 0 to 240) in `sail` seconds.
+    protected static RecordedPath Recorded(string user, float time, float sail = 0)
+    {
+        var data = new List<int>();
+        for (int i = 0; i <= 24; i++)
+            PathEntry.AddEntry(data, new PathEntry { Pos = new Vector3(0, 0, i * 10), Rotation = Quaternion.identity, SailPos = 1, DeltaTime = (sail > 0 ? sail : time) / 24 });
+        var p = new RecordedPath { UserId = user, Time = time, BoatType = BoatType.ShoeBoat, LevelId = "Level_1-1", TimeStamp = 1 };
+        p.SetPath(data);
+        return p;
+    }
+
+    // The same, stored on the stand-in server as a ghost of Level_1.
+    protected void Ghost(string user, float time, float sail = 0)
+    {
+        var dir = Path.Combine(ServerDir, "Level_1-1");
+        Directory.CreateDirectory(dir);
+        File.WriteAllText(Path.Combine(dir, user + ".json"), JsonMapper.ToJson(Recorded(user, time, sail)));
     }
 
     public void Dispose()
@@ -77,6 +105,7 @@ public abstract class Play : IDisposable
     {
         var go = Find(name);
         Assert.True(go != null, "no active " + name);
+        Host.Frame();
         Assert.Equal("clicked " + go.name, Host.Click(go));
         Host.Frame();
     }
@@ -93,6 +122,28 @@ public abstract class Play : IDisposable
             Host.Frame();
         }
         Host.SetMouse(new Vector2(x2, y2), false);
+        Host.Frame();
+    }
+
+    // Opens level select, clicks the n-th race and waits until it has started (ghosts loaded, the stopwatch running).
+    protected static void Race(int n)
+    {
+        Click("LevelSelectBtn");
+        Until(() => Find("LevelEntry(Clone)#" + n) != null, 5);
+        Click("LevelEntry(Clone)#" + n);
+        Loaded("Level_" + n);
+        Started();
+    }
+
+    protected static void Started() =>
+        Until(() => Dependencies.Get<Track>(false)?.StopWatch.TimeSinceStartFloat > 0, 20, "the race start");
+
+    // Holds the mouse at a screen point until `done`.
+    protected static void Hold(float x, float y, Func<bool> done, float max = 20)
+    {
+        Host.SetMouse(new Vector2(x, y), true);
+        Until(done, max);
+        Host.SetMouse(new Vector2(x, y), false);
         Host.Frame();
     }
 

@@ -1,6 +1,7 @@
 // Stand-ins for Unity's services: Analytics (events are logged), RemoteSettings (there is no remote server: Updated is
 // raised once, on the frame after the first subscription, with no remote values, so the getters give the defaults
-// passed), Advertisements (no ad network: Show logs the placement and answers Finished on the next frame) and
+// passed), Advertisements (no ad network: Show logs the placement and answers Finished, or the stand-in-only Answer, on the
+// next frame) and
 // Assertions.
 using System;
 using System.Collections.Generic;
@@ -61,10 +62,14 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
+        /// <summary>Stand-in only: what every ad answers (Finished; a test may set another).</summary>
+        public static ShowResult Answer = ShowResult.Finished;
+
         public static void Show(string placementId, ShowOptions showOptions)
         {
             Debug.Log("Advertisement.Show " + placementId);
-            Host.Schedule(() => showOptions?.resultCallback?.Invoke(ShowResult.Finished));
+            var answer = Answer;
+            Host.Schedule(() => showOptions?.resultCallback?.Invoke(answer));
         }
     }
 }
