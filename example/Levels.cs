@@ -2,6 +2,7 @@
 // the editor saves them: camera, wind, water, the game object (Game + GhostManager), the race track, the HUD canvas,
 // and the free-roam islands or the tutorial. Shared prefabs (boats, dialog, fancy text) come from the boot scene.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using fenladex.gui;
@@ -43,16 +44,10 @@ public static class Levels
 
     static void Build(Vector3[] track, Mode mode, float windYaw)
     {
-        var cam = Obj("Main Camera", (GameObject)null, typeof(Camera), typeof(AudioListener), typeof(CameraFovScreenRatio));
-        cam.tag = "MainCamera";
-        var chase = cam.AddComponent<ChaseCamera>();
+        var chase = Scenes.Camera().gameObject.At(0, 8, -14).AddComponent<ChaseCamera>();
         chase.PositionOffset = new Vector3(0, 8, -14);
         chase.LeanDist = 1.5f;
-        cam.At(0, 8, -14);
-
-        var wind = Add<WindManager>("WindManager", null);
-        wind.InititalWindDirection = WindFrom(windYaw);
-        wind.InitialWindSpeed = WindSpeed;
+        Scenes.Wind(WindFrom(windYaw), WindSpeed);
 
         var water = Add<WaterGrid>("WaterGrid", null);
         water.WaterTilePrefab = Cached(ref waterTile, () => MeshPrefab("WaterTile", "Water"));
@@ -96,7 +91,7 @@ public static class Levels
     static GameObject MeshPrefab(string name, string material, GameObject parent = null)
     {
         var go = parent == null ? Prefab(name) : Obj(name, parent);
-        go.AddComponent<MeshFilter>().sharedMesh = Mesh(name);
+        go.AddComponent<MeshFilter>();
         go.AddComponent<MeshRenderer>().sharedMaterial = Material(material);
         return go;
     }
@@ -174,15 +169,6 @@ public static class Levels
         return s;
     }
 
-    static DownButton DownButton(string name, GameObject parent, string label)
-    {
-        var img = Image(name, parent);
-        var b = img.gameObject.AddComponent<DownButton>();
-        b.targetGraphic = img;
-        Text("Text", img.gameObject, label);
-        return b;
-    }
-
     static void BuildHud(GameObject canvas)
     {
         // The touch controller first, so the buttons drawn after it sit on top.
@@ -197,7 +183,7 @@ public static class Levels
         touch.Steering = steering;
         Place(Image("SailSliderBar", touchGo), 0.5f, 0, 0, 60, 1000, 20);
         touch.SailSlider = Place(Image("SailSlider", touchGo), 0.5f, 0, 0, 60, 60, 60);
-        var spin = DownButton("SpinnakerButton", touchGo, "Spinnaker");
+        var spin = Button<DownButton>("SpinnakerButton", touchGo, "Spinnaker");
         Place(spin, 1, 0, -100, 320, 160, 160);
         touch.Spinnaker = spin;
         touch.SpinnakerUpIcon = Image("SpinnakerUpIcon", spin.gameObject).gameObject;
@@ -231,7 +217,7 @@ public static class Levels
         var hud = hudGo.AddComponent<Hud>();
         hud.PauseBtn = Button("PauseButton", hudGo, "||");
         Place(hud.PauseBtn, 0, 1, 90, -90, 120, 120);
-        hud.ZoomBtn = DownButton("ZoomButton", hudGo, "Zoom");
+        hud.ZoomBtn = Button<DownButton>("ZoomButton", hudGo, "Zoom");
         Place(hud.ZoomBtn, 1, 1, -90, -90, 120, 120);
         hud.TrackStatusText = Text("TrackStatus", hudGo);
         Place(hud.TrackStatusText, 0.5f, 1, 0, -100, 400, 160);
@@ -307,8 +293,8 @@ public static class Levels
         {
             var go = MeshPrefab("Island" + i, "Island", rep).At(spots[i].x, 0, spots[i].z);
             var isl = go.AddComponent<Island>();
-            isl.Contour = new System.Collections.Generic.List<Vector3> { P(-8, -8), P(8, -8), P(8, 8), P(-8, 8) };
-            isl.DecorationPool = new System.Collections.Generic.List<GameObject>();
+            isl.Contour = new List<Vector3> { P(-8, -8), P(8, -8), P(8, 8), P(-8, 8) };
+            isl.DecorationPool = new List<GameObject>();
             isl.TopMeshFilter = MeshPrefab("Top", "IslandGrass", go).GetComponent<MeshFilter>();
             isl.FoamMeshFilter = MeshPrefab("Foam", "Foam", go).GetComponent<MeshFilter>();
         }
@@ -392,12 +378,9 @@ public static class Levels
     static GameObject TankSteeringPrefab()
     {
         var root = Prefab("TankSteeringTutorial", typeof(RectTransform));
-        var bgMat = Material("TankTutorialBackground");
-        var bg = Image("Background", root);
-        bg.material = bgMat;
-        Stretch(bg.gameObject);
+        Stretch(Image("Background", root).gameObject);
         var h = root.AddComponent<TankSteeringTutorialHelper>();
-        h.Background = bgMat;
+        h.Background = Material("TankTutorialBackground");
         h.LeftHand = Image("LeftHand", root).gameObject;
         Place(h.LeftHand.transform, 0.25f, 0.3f, 0, 0, 200, 200);
         h.RightHand = Image("RightHand", root).gameObject;

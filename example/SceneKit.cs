@@ -9,15 +9,13 @@ public static class SceneKit
 {
     // A GameObject named `name` under `parent` (null: scene root), parented before its components are added
     // (so a child of a prefab is a template from its first component on).
-    public static GameObject Obj(string name, Transform parent = null, params Type[] components)
+    public static GameObject Obj(string name, GameObject parent = null, params Type[] components)
     {
         var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent, false);
+        if (parent != null) go.transform.SetParent(parent.transform, false);
         foreach (var t in components) go.AddComponent(t);
         return go;
     }
-    public static GameObject Obj(string name, GameObject parent, params Type[] components) =>
-        Obj(name, parent != null ? parent.transform : null, components);
 
     // The same, returning the one component asked for.
     public static T Add<T>(string name, GameObject parent) where T : Component => Obj(name, parent).AddComponent<T>();
@@ -64,38 +62,31 @@ public static class SceneKit
         return t;
     }
 
-    // A Button with its Image (the target graphic) and, when `label` is given, a child "Text".
-    public static Button Button(string name, GameObject parent, string label = null)
+    // A Button (or a subclass, T) with its Image (the target graphic) and, when `label` is given, a child "Text".
+    public static Button Button(string name, GameObject parent, string label = null) => Button<Button>(name, parent, label);
+    public static T Button<T>(string name, GameObject parent, string label = null) where T : Button
     {
         var img = Image(name, parent);
-        var b = img.gameObject.AddComponent<Button>();
+        var b = img.gameObject.AddComponent<T>();
         b.targetGraphic = img;
         if (label != null) Text("Text", img.gameObject, label);
         return b;
     }
 
-    // A Toggle with background Image and a "Checkmark" child as its graphic.
+    // A Toggle with its background Image (the target graphic) and, when `label` is given, a child "Label".
     public static Toggle Toggle(string name, GameObject parent, string label = null)
     {
         var bg = Image(name, parent);
         var t = bg.gameObject.AddComponent<Toggle>();
         t.targetGraphic = bg;
-        t.graphic = Image("Checkmark", bg.gameObject);
         if (label != null) Text("Label", bg.gameObject, label);
         return t;
     }
 
     // Blank placeholder art: plain named asset objects.
-    public static T Asset<T>(string name) where T : UnityEngine.Object
-    {
-        var a = typeof(T) == typeof(Material) ? (T)(object)new Material((Shader)null) : (T)Activator.CreateInstance(typeof(T), true);
-        a.name = name;
-        return a;
-    }
-    public static Sprite Sprite(string name) => Asset<Sprite>(name);
-    public static AudioClip Clip(string name) => Asset<AudioClip>(name);
-    public static Material Material(string name) => Asset<Material>(name);
-    public static Mesh Mesh(string name) => Asset<Mesh>(name);
+    public static Sprite Sprite(string name) => new Sprite { name = name };
+    public static AudioClip Clip(string name) => new AudioClip { name = name };
+    public static Material Material(string name) => new Material((Shader)null) { name = name };
 
     // Sets a serialized field (public or private, declared on the type or a base) by name.
     public static T Set<T>(T target, string field, object value)

@@ -1,6 +1,6 @@
 // The scenes the game loads by name, built in code as the editor saved them: "Loading" (the boot scene with the
 // global object and its prefabs), "MainMenu" and "BoatSelection". The level scenes come from Levels.Register().
-// Also the pieces every scene with a boat shares (camera, wind, water, wallet) for the level builders.
+// Also the pieces the scenes share; the level builders use the camera and the wind.
 using System;
 using System.Collections.Generic;
 using fenladex.gui;
@@ -54,7 +54,7 @@ public static class Scenes
         dm.FancyTextPrefab = fancy;
 
         var sfx = Obj("AudioPlayer", g);
-        sfx.AddComponent<AudioSource>().playOnAwake = false;
+        sfx.AddComponent<AudioSource>();
         var audioMap = sfx.AddComponent<AudioMap>();
         foreach (AudioMap.ID id in Enum.GetValues(typeof(AudioMap.ID))) audioMap.Entries.Add(new AudioMap.Entry { Key = id, Value = Clip(id.ToString()) });
         sfx.AddComponent<AudioPlayer>();
@@ -62,7 +62,6 @@ public static class Scenes
         var music = Obj("MusicPlayer", g);
         var ms = music.AddComponent<AudioSource>();
         ms.loop = true;
-        ms.playOnAwake = false;
         music.AddComponent<AudioLowPassFilter>().enabled = false;
         var mp = music.AddComponent<MusicPlayer>();
         mp.MenuMusic = Clip("MenuMusic");
@@ -216,7 +215,7 @@ public static class Scenes
 
         var logo = Image("Logo", menuGo).gameObject.At(0, 700, 0);
         var wallet = Wallet(menuGo).gameObject.At(350, 850, 0);
-        menu.HideObjects = new List<Anim> { Slide(logo, 600, true), Slide(wallet.gameObject, 400, true) };
+        menu.HideObjects = new List<Anim> { Slide(logo, 600, true), Slide(wallet, 400, true) };
 
         Image("FirstPlayPointer", buttons[0].gameObject).gameObject.AddComponent<FirstPlayNotifier>();
         Text("NewBoatsBadge", buttons[5].gameObject, "New boats!").gameObject.AddComponent<ToggleOnLevelesCompleted>().LevelCount = 1;

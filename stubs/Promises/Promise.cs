@@ -13,12 +13,10 @@ namespace Promises
         readonly List<Action<T>> done = new List<Action<T>>(), fail = new List<Action<T>>();
 
         public bool IsResolved => state == State.Resolved;
-        public bool IsRejected => state == State.Rejected;
 
         public Promise<T> Done(Action<T> callback) => Add(done, State.Resolved, callback);
         public Promise<T> Done(Action callback) => Done(_ => callback());
         public Promise<T> Fail(Action<T> callback) => Add(fail, State.Rejected, callback);
-        public Promise<T> Fail(Action callback) => Fail(_ => callback());
 
         Promise<T> Add(List<Action<T>> list, State when, Action<T> callback)
         {
@@ -52,15 +50,12 @@ namespace Promises
     {
         protected readonly Deferred<object> inner = new Deferred<object>();
         public bool IsResolved => inner.IsResolved;
-        public bool IsRejected => inner.IsRejected;
         public Promise Done(Action callback) { inner.Done(callback); return this; }
-        public Promise Fail(Action callback) { inner.Fail(callback); return this; }
     }
 
     public class Deferred : Promise
     {
         public void Resolve() => inner.Resolve();
-        public void Reject() => inner.Reject();
         public Promise Promise() => this;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in-only input feed of the Unity stand-in (part of Host): keys, the mouse and clicks on UI buttons.
+// Stand-in for the Unity player's input feed (part of Host, a stand-in-only API): keys, the mouse and clicks on UI buttons.
 // Keys and the mouse take effect at the start of the next frame (Input.BeginFrame). Press/Release/Click act on the UI at
 // once, as the event system would: Press sends OnPointerDown to the object's active handlers, Release sends OnPointerUp
 // and then the click (Button.onClick when the button is active and interactable; a Toggle flips), since the pointer
@@ -53,7 +53,7 @@ namespace UnityEngine
         /// event system does, and the other handlers still run.</summary>
         static void Send<T>(GameObject go, Action<T, PointerEventData> call) where T : class, IEventSystemHandler
         {
-            var data = new PointerEventData(EventSystem.current) { position = Input.mousePosition, pointerId = -1 };
+            var data = new PointerEventData();
             foreach (var handler in go.GetComponents<Component>().OfType<T>())
             {
                 if (handler is Behaviour b && !b.isActiveAndEnabled) continue;

@@ -12,7 +12,7 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
 
-        public static string version { get; set; } = "1.0";
+        public static string version { get; } = "1.0";
         public static string persistentDataPath { get; internal set; } = "";
         public static int targetFrameRate { get; set; } = -1;
         public static RuntimePlatform platform =>

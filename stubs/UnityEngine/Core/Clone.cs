@@ -20,14 +20,7 @@ namespace UnityEngine
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<Object, Object>();
-            if (original is ScriptableObject so)
-            {
-                var copy = (ScriptableObject)Activator.CreateInstance(so.GetType(), true);
-                CopyFields(so, copy, map, 0);
-                copy.name = so.name + "(Clone)";
-                return (T)(Object)copy;
-            }
-            var src = original as GameObject ?? ((Component)(Object)original).gameObject;
+            var src = (GameObject)(Object)original;
             Host.Build(() =>
             {
                 var root = CopyTree(src, null, map);
@@ -99,7 +92,6 @@ namespace UnityEngine
                 case null: return null;
                 case Object o: return map.TryGetValue(o, out var n) ? n : o;
                 case string _: return v;
-                case Delegate d: return Rebind(d, map);
                 case Array a when a.Rank == 1:
                     var na = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
                     for (int i = 0; i < a.Length; i++) na.SetValue(Element(a.GetValue(i), map, depth), i);
@@ -127,16 +119,6 @@ namespace UnityEngine
         {
             var c = Copy(e, map, depth);
             return c == Skip ? e : c;
-        }
-
-        /// <summary>Listeners whose target was copied call the copy (as Unity's persistent listeners do).</summary>
-        static Delegate Rebind(Delegate d, Dictionary<Object, Object> map)
-        {
-            Delegate result = null;
-            foreach (var part in d.GetInvocationList())
-                result = Delegate.Combine(result, part.Target is Object o && map.TryGetValue(o, out var n)
-                    ? Delegate.CreateDelegate(part.GetType(), n, part.Method) : part);
-            return result;
         }
     }
 }

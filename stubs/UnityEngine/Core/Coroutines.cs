@@ -16,12 +16,9 @@ namespace UnityEngine
     }
 
     // A YieldInstruction here too (Unity's is not), so that a yieldable wait can be returned as YieldInstruction.
-    public abstract class CustomYieldInstruction : YieldInstruction, IEnumerator
+    public abstract class CustomYieldInstruction : YieldInstruction
     {
         public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
     }
 
     public class WaitForSecondsRealtime : CustomYieldInstruction

@@ -13,7 +13,6 @@ namespace UnityEngine
         bool selfActive = true;
         Transform trans;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -24,10 +23,8 @@ namespace UnityEngine
         }
 
         public Transform transform => trans;
-        public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool CompareTag(string t) => tag == t;
         public bool activeSelf => selfActive;
         public bool activeInHierarchy => activeH;
         internal bool isTemplate { get { var t = trans; while (t.parent != null) t = t.parent; return t.gameObject.templateRoot; } }
@@ -44,8 +41,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             if (type == typeof(Transform)) return trans;
             if (type == typeof(RectTransform)) return GetComponent(type) ?? trans.ToRect();
             var c = Attach(type);

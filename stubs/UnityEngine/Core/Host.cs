@@ -1,5 +1,6 @@
-// Stand-in-only host API (no Unity counterpart): resets the world, registers and boots scenes, makes prefab
-// templates, builds objects with their Awake deferred, and drives the player loop frame by frame on simulated time.
+// Stand-in for the Unity player around the scripts (a stand-in-only API): resets the world, registers and boots scenes,
+// makes prefab templates, builds objects with their Awake deferred, and drives the player loop frame by frame on
+// simulated time.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,7 +11,7 @@ namespace UnityEngine
 {
     public static partial class Host
     {
-        public static float FrameStep { get; set; } = 1f / 60f;
+        public static float FrameStep { get; } = 1f / 60f;
         public static bool HasQuit { get; private set; }
         public static event Action TweenUpdate, Resetting;
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Object: name, instance id, Unity's rule that a destroyed object equals null,
+// Stand-in for UnityEngine.Object: name, Unity's rule that a destroyed object equals null,
 // Instantiate (hierarchy copy, see Clone.cs), Destroy (at the end of the frame), DontDestroyOnLoad, FindObjectsOfType.
 using System;
 using System.Collections.Generic;
@@ -13,7 +13,6 @@ namespace UnityEngine
         string objName = "";
 
         public virtual string name { get => objName; set => objName = value; }
-        public int GetInstanceID() => id;
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
         static bool IsNull(Object o) => o is null || o.destroyed;

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's rendering objects, with no rendering: Renderer, MeshRenderer, LineRenderer, MeshFilter,
-// Mesh, Material, Shader, Sprite and Gizmos only hold what the game sets and reads.
+// Material, Shader, Sprite and Gizmos only hold what the game sets and reads.
 using System;
 using System.Collections.Generic;
 
@@ -40,14 +40,8 @@ namespace UnityEngine
         }
     }
 
-    public class MeshFilter : Component
-    {
-        [SerializeField] Mesh m_Mesh;
-        public Mesh sharedMesh { get => m_Mesh; set => m_Mesh = value; }
-    }
-
-    /// <summary>A named mesh asset (no geometry is read).</summary>
-    public class Mesh : Object { }
+    /// <summary>No geometry is read: a mesh filter holds nothing.</summary>
+    public class MeshFilter : Component { }
 
     public class Shader : Object
     {

@@ -6,17 +6,14 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    /// <summary>Shared listener list; Invoke runs a snapshot, so listeners may add or remove listeners. Listeners are
+    /// <summary>Shared listener list; Invoke runs a snapshot, so listeners may add listeners. Listeners are
     /// runtime state: not serialized, so an Instantiate'd copy starts without the original's listeners, as in Unity.</summary>
     [Serializable] public abstract class UnityEventBase<TAction> where TAction : System.Delegate
     {
         [NonSerialized] List<TAction> calls;
         protected List<TAction> listeners => calls ??= new List<TAction>();
         public void AddListener(TAction call) => listeners.Add(call);
-        public void RemoveListener(TAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
     }
 
     [Serializable] public class UnityEvent : UnityEventBase<UnityAction>

@@ -1,10 +1,10 @@
-// Stand-in for UnityEngine's Input (keys, the Horizontal/Vertical axes, the mouse, touches) and the KeyCode, Touch and
+// Stand-in for UnityEngine's Input (keys, the Horizontal axis, the mouse, touches) and the KeyCode, Touch and
 // TouchPhase types. Input is fed through Host.KeyDown/KeyUp/SetMouse and applied by BeginFrame at the start of each
 // frame: a press shows in GetKeyDown for exactly that frame, a release in GetKeyUp for exactly that frame. A key (or the
 // mouse button) changes at most once per frame; a second change fed before the frame waits for the next frame, so a
 // press and release fed together give a down frame followed by an up frame. There are no touches (touchSupported is
-// false). The axes are smoothed as Unity's keyboard axes are: they move towards the keys' raw value at 3 units per
-// second of unscaled time (back to 0 at 3 units/s too) and snap to 0 first when the direction reverses.
+// false). The axis is smoothed as Unity's keyboard axes are: it moves towards the keys' raw value at 3 units per
+// second of unscaled time (back to 0 at 3 units/s too) and snaps to 0 first when the direction reverses.
 using System;
 using System.Collections.Generic;
 
@@ -21,15 +21,16 @@ namespace UnityEngine
         Mouse0 = 323, Mouse1, Mouse2,
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
+    /// <summary>There are no touches (GetTouch has none to give), so no Touch is ever made.</summary>
     public struct Touch
     {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
-        public TouchPhase phase { get; set; }
+        public int fingerId { get; }
+        public Vector2 position { get; }
+        public float deltaTime { get; }
+        public int tapCount { get; }
+        public TouchPhase phase { get; }
     }
 
     public static class Input
@@ -38,11 +39,11 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         static readonly Queue<(KeyCode key, bool press, Vector3? mouse)> fed = new Queue<(KeyCode, bool, Vector3?)>();
         static Vector3 mouse;
-        static float horizontal, vertical;
+        static float horizontal;
 
         static Input()
         {
-            Host.Resetting += () => { held.Clear(); down.Clear(); up.Clear(); fed.Clear(); mouse = default; horizontal = vertical = 0; };
+            Host.Resetting += () => { held.Clear(); down.Clear(); up.Clear(); fed.Clear(); mouse = default; horizontal = 0; };
         }
 
         internal static void Feed(KeyCode key, bool press, Vector3? mousePos = null) => fed.Enqueue((key, press, mousePos));
@@ -65,7 +66,6 @@ namespace UnityEngine
             }
             float dt = Host.FrameStep;
             horizontal = Smooth(horizontal, Raw(KeyCode.RightArrow, KeyCode.D, KeyCode.LeftArrow, KeyCode.A), dt);
-            vertical = Smooth(vertical, Raw(KeyCode.UpArrow, KeyCode.W, KeyCode.DownArrow, KeyCode.S), dt);
         }
 
         static float Raw(KeyCode plus, KeyCode plusAlt, KeyCode minus, KeyCode minusAlt)
@@ -81,12 +81,8 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
 
-        public static float GetAxis(string axisName) => axisName switch
-        {
-            "Horizontal" => horizontal,
-            "Vertical" => vertical,
-            _ => throw new ArgumentException("Input Axis " + axisName + " is not setup."),
-        };
+        public static float GetAxis(string axisName) =>
+            axisName == "Horizontal" ? horizontal : throw new ArgumentException("Input Axis " + axisName + " is not setup.");
 
         public static Vector3 mousePosition => mouse;
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);

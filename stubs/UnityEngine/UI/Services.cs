@@ -1,24 +1,21 @@
 // Stand-ins for Unity's services: Analytics (events are logged), RemoteSettings (there is no remote server: Updated is
 // raised once, on the frame after the first subscription, with no remote values, so the getters give the defaults
 // passed), Advertisements (no ad network: Show logs the placement and answers Finished, or the stand-in-only Answer, on the
-// next frame) and
-// Assertions.
+// next frame) and the Assertions namespace.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult { Ok, InvalidData }
-
     public static class Analytics
     {
-        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+        /// <summary>Logs the event; an event without a name is refused, as Unity does.</summary>
+        public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
-            if (string.IsNullOrEmpty(customEventName)) return AnalyticsResult.InvalidData;
-            var data = eventData == null ? "" : string.Join(", ", eventData.Select(p => p.Key + "=" + p.Value));
+            if (string.IsNullOrEmpty(customEventName)) return;
+            var data = string.Join(", ", eventData.Select(p => p.Key + "=" + p.Value));
             Debug.Log("Analytics.CustomEvent " + customEventName + " {" + data + "}");
-            return AnalyticsResult.Ok;
         }
     }
 }
@@ -53,7 +50,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Advertisements
 {
-    public enum ShowResult { Failed, Skipped, Finished }
+    public enum ShowResult { Skipped = 1, Finished = 2 }
 
     public class ShowOptions
     {
@@ -76,16 +73,6 @@ namespace UnityEngine.Advertisements
 
 namespace UnityEngine.Assertions
 {
-    public class AssertionException : Exception
-    {
-        public AssertionException(string message) : base(message) { }
-    }
-
-    public static class Assert
-    {
-        public static void IsTrue(bool condition, string message = null)
-        {
-            if (!condition) throw new AssertionException("Value was False. " + message);
-        }
-    }
+    // A script imports the namespace but calls none of it.
+    public static class Assert { }
 }

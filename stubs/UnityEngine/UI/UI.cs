@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft = 0, MiddleLeft = 3, MiddleRight = 5 }
 
     public class Canvas : Behaviour { }
 
@@ -22,7 +22,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] Color m_Color = Color.white;
         public virtual Color color { get => m_Color; set => m_Color = value; }
-        public Material material;
     }
 
     public class Image : Graphic
@@ -45,7 +44,7 @@ namespace UnityEngine.UI
     {
         public bool interactable = true;
         public Graphic targetGraphic;
-        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
+        public Image image => targetGraphic as Image;
 
         // As in Unity, a Selectable without a target graphic takes the Graphic on its own object.
         protected virtual void Awake()
@@ -65,7 +64,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left && isActiveAndEnabled && IsInteractable()) onClick.Invoke();
+            if (isActiveAndEnabled && IsInteractable()) onClick.Invoke();
         }
     }
 
@@ -74,7 +73,6 @@ namespace UnityEngine.UI
         [System.Serializable] public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
         [SerializeField] bool m_IsOn = true;
-        public Graphic graphic;
 
         /// <summary>Setting a different value raises onValueChanged.</summary>
         public bool isOn
@@ -85,7 +83,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left && isActiveAndEnabled && IsInteractable()) isOn = !isOn;
+            if (isActiveAndEnabled && IsInteractable()) isOn = !isOn;
         }
     }
 }

@@ -41,7 +41,7 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes { get; } = Array.Empty<byte>();
+        readonly byte[] bytes = Array.Empty<byte>();
         public string text => Encoding.UTF8.GetString(bytes);
         public string error { get; }
         public override bool keepWaiting => false;
