@@ -29,9 +29,9 @@ public class Commands
             switch (a[0].ToLowerInvariant())
             {
                 case "wait": Host.Run(F(a[1])); return "";
-                case "click": return Act(arg, go => Host.Click(go));
-                case "down": return Act(arg, go => { Host.Press(go); return "pressed " + go.name; });
-                case "up": return Act(arg, go => { Host.Release(go); return "released " + go.name; });
+                case "click": return Act(arg, Host.Click);
+                case "down": return Act(arg, Host.Press);
+                case "up": return Act(arg, Host.Release);
                 case "key": Host.KeyDown(Key(arg)); Host.Frame(); Host.KeyUp(Key(arg)); Host.Frame(); return "";
                 case "hold": Host.KeyDown(Key(arg)); Host.Frame(); return "";
                 case "release": Host.KeyUp(Key(arg)); Host.Frame(); return "";
