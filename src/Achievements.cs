@@ -10,9 +10,8 @@ public static class Achievements {
 		FirstPlace,
 	}
 
+	// The save keeps a list of these; nothing awards achievements, so it has no fields.
 	[System.Serializable]
 	public class AchievementData {
-		public AchievementType Type;
-		public int TimesAchieved;
 	}
 }
