@@ -49,8 +49,7 @@ public static class Levels
         chase.LeanDist = 1.5f;
         Scenes.Wind(WindFrom(windYaw), WindSpeed);
 
-        var water = Add<WaterGrid>("WaterGrid", null);
-        water.WaterTilePrefab = Cached(ref waterTile, () => MeshPrefab("WaterTile", "Water"));
+        var water = Scenes.Water();
         water.TileSize = 40;
         water.TileGridSize = 3;
 
@@ -61,7 +60,7 @@ public static class Levels
         var gameGo = Obj("Game");
         var game = gameGo.AddComponent<Game>();
         game.PlayerSpawn = spawn.transform;
-        game.WindVisPrefab = Cached(ref windVis, WindVisPrefab);
+        game.WindVisPrefab = Cached(ref windVis, Scenes.WindVisual);
         var ghosts = gameGo.AddComponent<GhostManager>();
         ghosts.GhostComponentsPrefab = Cached(ref ghostComponents, Boats.GhostComponents);
         ghosts.BoatNamePrefab = Cached(ref boatName, BoatNamePrefab);
@@ -83,7 +82,7 @@ public static class Levels
     }
 
     // Prefabs are templates outside every scene: made once, and again after a Host.Reset destroyed them.
-    static GameObject waterTile, windVis, ghostComponents, boatName, loadingPanel, checkpoint, checkpointFx,
+    static GameObject windVis, ghostComponents, boatName, loadingPanel, checkpoint, checkpointFx,
         indicator, levelComplete, tableText, pausePanel, tutorialPrefab, sailTouchIcon, radialSteering, tankSteering;
 
     static GameObject Cached(ref GameObject field, Func<GameObject> make) => field != null ? field : (field = make());
@@ -94,13 +93,6 @@ public static class Levels
         go.AddComponent<MeshFilter>();
         go.AddComponent<MeshRenderer>().sharedMaterial = Material(material);
         return go;
-    }
-
-    static GameObject WindVisPrefab()
-    {
-        var root = Prefab("WindVisual");
-        MeshPrefab("WindArrows", "WindArrows", root).At(0, 2, 0);
-        return root;
     }
 
     static GameObject BoatNamePrefab()
@@ -208,9 +200,7 @@ public static class Levels
         status.SailFill = Image("SailFill", statusGo);
         status.SailIcon = Image("SailIcon", statusGo);
 
-        var walletGo = UI("CoinWallet", canvas);
-        Place(walletGo.transform, 1, 1, -120, -200, 200, 60);
-        walletGo.AddComponent<CoinWalletPanel>().WalletAmount = Text("WalletAmount", walletGo);
+        Place(Scenes.Wallet(canvas), 1, 1, -120, -200, 200, 60);
 
         var hudGo = UI("Hud", canvas);
         Stretch(hudGo);
