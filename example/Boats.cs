@@ -49,6 +49,10 @@ public static class Boats
 
         var sailGo = Obj("Sail", root).At(0, 1, 0.3f);
         var sail = sailGo.AddComponent<Sail>();
+        // The sail's collider is what WindVis casts the wind against; its layer (2, Ignore Raycast) keeps it out of the
+        // ghosts' overlap count, which looks at hulls (Default) only.
+        sailGo.AddComponent<MeshCollider>();
+        sailGo.layer = 2;
         sail.SailSize = large ? 1.5f : 1;
         sail.SailJoint = Obj("SailJoint", sailGo).At(0, 1, -0.5f).transform;
         Mesh("SailCloth", sail.SailJoint.gameObject, m.sail);
@@ -85,7 +89,7 @@ public static class Boats
         var g = go.AddComponent<Ghost>();
         g.BoatMaterial = Material("GhostBoat");
         g.IgnoreMaterials = new Material[0];
-        g.OverlapLayer = ~0;
+        g.OverlapLayer = 1;
         return go;
     }
 

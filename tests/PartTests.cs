@@ -292,6 +292,16 @@ public class PartTests : Play
         Near(-flow.transform.InverseTransformVector(Dependencies.Get<WindManager>().WindDirection) * 5, flow.GetComponent<LineRenderer>().GetPosition(0), 0.1f);
     }
 
+    [Fact] // WindVis only draws debug rays (nothing here), cast against the player's sail: it must run without faults
+    public void WindVis_CastsTheWindAtThePlayersSail()
+    {
+        Boot();
+        Race(1);
+        new GameObject("WindVis").AddComponent<WindVis>();
+        Wait(0.5f);
+        Assert.DoesNotContain(Logs, l => l.StartsWith("Exception") || l.StartsWith("Error"));
+    }
+
     [Fact]
     public void RudderIkHelper_FollowsTheRudder()
     {
