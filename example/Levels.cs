@@ -85,8 +85,6 @@ public static class Levels
     static GameObject windVis, ghostComponents, boatName, loadingPanel, checkpoint, checkpointFx,
         indicator, levelComplete, tableText, pausePanel, tutorialPrefab, sailTouchIcon, radialSteering, tankSteering;
 
-    static GameObject Cached(ref GameObject field, Func<GameObject> make) => field != null ? field : (field = make());
-
     static GameObject MeshPrefab(string name, string material, GameObject parent = null)
     {
         var go = parent == null ? Prefab(name) : Obj(name, parent);

@@ -20,6 +20,9 @@ public static class SceneKit
     // The same, returning the one component asked for.
     public static T Add<T>(string name, GameObject parent) where T : Component => Obj(name, parent).AddComponent<T>();
 
+    // Prefabs are templates outside every scene: made once, and again after a Host.Reset destroyed them.
+    public static GameObject Cached(ref GameObject field, Func<GameObject> make) => field != null ? field : (field = make());
+
     // A prefab root (a template outside every scene).
     public static GameObject Prefab(string name, params Type[] components)
     {

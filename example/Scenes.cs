@@ -136,17 +136,21 @@ public static class Scenes
     public static WaterGrid Water()
     {
         var w = Add<WaterGrid>("Water", null);
-        w.WaterTilePrefab = Prefab("WaterTile", typeof(MeshFilter));
-        w.WaterTilePrefab.AddComponent<MeshRenderer>().sharedMaterial = Material("Water");
+        w.WaterTilePrefab = Cached(ref waterTile, () =>
+        {
+            var p = Prefab("WaterTile", typeof(MeshFilter));
+            p.AddComponent<MeshRenderer>().sharedMaterial = Material("Water");
+            return p;
+        });
         return w;
     }
 
-    public static GameObject WindVisual()
+    public static GameObject WindVisual() => Cached(ref windVisual, () =>
     {
         var p = Prefab("WindVisual", typeof(MeshFilter));
         p.AddComponent<MeshRenderer>().sharedMaterial = Material("WindArrow");
         return p;
-    }
+    });
 
     public static CoinWalletPanel Wallet(GameObject parent)
     {
@@ -177,6 +181,8 @@ public static class Scenes
     }
 
     // ---------------------------------------------------------------- MainMenu
+    static GameObject waterTile, windVisual, levelSelection, settings, about, achievements, vehicles, rewardedAd;
+
     static readonly string[] MenuButtons =
         { "LevelSelectBtn", "FreeRoamBtn", "TutorialBtn", "AchievementsBtn", "SettingsBtn", "BoatSelectionBtn", "MoreGamesBtn", "AboutBtn", "SocialBtn" };
 
@@ -205,13 +211,17 @@ public static class Scenes
         foreach (var f in typeof(Menu).GetFields())
             if (f.FieldType == typeof(Button)) f.SetValue(menu, buttons[Array.IndexOf(MenuButtons, f.Name)]);
         menu.GooglePlayServicesSprite = Sprite("GooglePlayServices");
-        menu.LevelSelectionPanel = LevelSelectionPanel();
-        menu.SettingsPanel = SettingsPanel();
-        menu.AboutPanel = PanelPrefab("AboutPanel", "About");
-        Text("Version", menu.AboutPanel).gameObject.AddComponent<BuildVersionLabel>().Format = "Version {0}";
-        Text("GfxApi", menu.AboutPanel).gameObject.AddComponent<GfxApiLabel>();
-        menu.AchievementsPanel = PanelPrefab("AchievementsPanel", "Achievements");
-        menu.VehiclesPanel = PanelPrefab("VehiclesPanel", "Boats");
+        menu.LevelSelectionPanel = Cached(ref levelSelection, LevelSelectionPanel);
+        menu.SettingsPanel = Cached(ref settings, SettingsPanel);
+        menu.AboutPanel = Cached(ref about, () =>
+        {
+            var p = PanelPrefab("AboutPanel", "About");
+            Text("Version", p).gameObject.AddComponent<BuildVersionLabel>().Format = "Version {0}";
+            Text("GfxApi", p).gameObject.AddComponent<GfxApiLabel>();
+            return p;
+        });
+        menu.AchievementsPanel = Cached(ref achievements, () => PanelPrefab("AchievementsPanel", "Achievements"));
+        menu.VehiclesPanel = Cached(ref vehicles, () => PanelPrefab("VehiclesPanel", "Boats"));
 
         var logo = Image("Logo", menuGo).gameObject.At(0, 700, 0);
         var wallet = Wallet(menuGo).gameObject.At(350, 850, 0);
@@ -292,11 +302,14 @@ public static class Scenes
         foreach (var b in new[] { bs.BackBtn, bs.SelectBoatBtn, bs.BuyBoatBtn, bs.LeftBtn, bs.RightBtn })
             b.gameObject.AddComponent<SillyButton>();
 
-        var ad = UIPrefab("RewardedAdPanel", typeof(Image));
-        var rap = ad.AddComponent<RewardedAdPanel>();
-        rap.TitleText = Text("Title", ad);
-        rap.PlayAdBtn = Button("PlayAdBtn", ad, "Watch ad");
-        bs.RewardedAdPrefab = ad;
+        bs.RewardedAdPrefab = Cached(ref rewardedAd, () =>
+        {
+            var ad = UIPrefab("RewardedAdPanel", typeof(Image));
+            var rap = ad.AddComponent<RewardedAdPanel>();
+            rap.TitleText = Text("Title", ad);
+            rap.PlayAdBtn = Button("PlayAdBtn", ad, "Watch ad");
+            return ad;
+        });
 
         bs.SmallPan = Pan("SmallPan", 0);
         bs.LargePan = Pan("LargePan", 0.5f);
