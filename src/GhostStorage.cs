@@ -92,9 +92,7 @@ public class GhostStorage : MonoBehaviour
             data = www.text;
         }
 
-        // LitJson throws on an answer it can't parse; that answer is then handled as null below.
-        Response paths = null;
-        try { paths = JsonMapper.ToObject<Response>(data); } catch (JsonException) { }
+        var paths = JsonMapper.ToObject<Response>(data);
 
         if (paths == null)
         {
