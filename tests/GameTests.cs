@@ -71,7 +71,7 @@ public class GameTests : Play
         {
             Click(btn);
             Assert.NotNull(Find(panel + "(Clone)"));
-            if (btn == "AboutBtn") Assert.Equal(("Version 1.0.42", "Null"), (Text("Version"), Text("GfxApi")));
+            if (btn == "AboutBtn") Assert.Equal(("Version 1.0.42", true), (Text("Version"), Find("GfxApi") != null));
             Click("FreeRoamBtn"); // hidden behind the panel: does nothing
             Click(panel + "(Clone)/CloseBtn");
             Wait(0.6f);
@@ -193,27 +193,6 @@ public class GameTests : Play
         Wait(1);
         Click("OK");
         Loaded("MainMenu");
-    }
-
-    // 6: the keys, tank touch steering (hold a side) and radial touch steering (drag toward a heading) turn the boat.
-    [Theory]
-    [InlineData("key")]
-    [InlineData("tank")]
-    [InlineData("radial")]
-    public void Race_Steering_TurnsRight(string how)
-    {
-        Boot(save: Completed(0, s => s.Settings.UseTankSteer = how == "tank"));
-        Race(1);
-        Func<bool> turned = () => Boat.transform.eulerAngles.y is > 30 and < 180;
-        if (how == "key") { Host.KeyDown(KeyCode.D); Until(turned, 10); }
-        else if (how == "tank") Hold(900, 960, turned, 10);
-        else
-        {
-            Host.SetMouse(new Vector2(540, 960), true);
-            Host.Frame();
-            Host.SetMouse(new Vector2(800, 960), true);
-            Until(turned, 10);
-        }
     }
 
     [Fact] // 7

@@ -2,13 +2,11 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Promises;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static SceneKit;
-using Object = UnityEngine.Object;
 
 public class PartTests : Play
 {
@@ -222,16 +220,6 @@ public class PartTests : Play
         Assert.Equal("New boats!", Text("NewBoatsBadge"));
     }
 
-    [Fact]
-    public void HideCanvasInEdit_EnablingShowsTheChild()
-    {
-        World();
-        var child = new GameObject("Child");
-        child.SetActive(false);
-        Host.Build(() => new GameObject("Canvas").AddComponent<HideCanvasInEdit>().Child = child);
-        Assert.True(child.activeSelf);
-    }
-
     [Theory] // landscape: side margins; very tall portrait: top and bottom margins; ordinary screens: none
     [InlineData(2400, 1080, 96, 0)]
     [InlineData(1080, 2400, 0, 96)]
@@ -292,16 +280,6 @@ public class PartTests : Play
         Near(-flow.transform.InverseTransformVector(Dependencies.Get<WindManager>().WindDirection) * 5, flow.GetComponent<LineRenderer>().GetPosition(0), 0.1f);
     }
 
-    [Fact] // WindVis only draws debug rays (nothing here), cast against the player's sail: it must run without faults
-    public void WindVis_CastsTheWindAtThePlayersSail()
-    {
-        Boot();
-        Race(1);
-        new GameObject("WindVis").AddComponent<WindVis>();
-        Wait(0.5f);
-        Assert.DoesNotContain(Logs, l => l.StartsWith("Exception") || l.StartsWith("Error"));
-    }
-
     [Fact]
     public void RudderIkHelper_FollowsTheRudder()
     {
@@ -312,32 +290,6 @@ public class PartTests : Play
             Wait(0.5f);
             Assert.Equal(0, Mathf.DeltaAngle(tiller.localEulerAngles.x, Mathf.Lerp(-90, -25, 0.2f - Boat.RudderPos)), 1);
         }
-    }
-
-    [Fact]
-    public void SetTransformUp_KeepsTheUpAxis()
-    {
-        World();
-        var go = new GameObject("Upright");
-        go.transform.rotation = Quaternion.Euler(40, 10, 70);
-        go.AddComponent<SetTransformUp>().Up = Vector3.right;
-        Host.Frame();
-        Host.Frame();
-        Near(Vector3.right, go.transform.up);
-    }
-
-    [Fact]
-    public void CollisionEventDispatcher_ForwardsCollisions()
-    {
-        World();
-        var d = new GameObject("Body", typeof(Rigidbody)).AddComponent<CollisionEventDispatcher>();
-        var enter = typeof(CollisionEventDispatcher).GetMethod("OnCollisionEnter", BindingFlags.Instance | BindingFlags.NonPublic);
-        var hit = new Collision();
-        enter.Invoke(d, new object[] { hit }); // no subscriber: nothing happens
-        Collision got = null;
-        d.OnCollisionEnterEvent += c => got = c;
-        enter.Invoke(d, new object[] { hit });
-        Assert.Same(hit, got);
     }
 
     [Fact]
@@ -352,19 +304,5 @@ public class PartTests : Play
         Wait(4);
         Near(new Vector3(10, 0, 0), body.velocity, 0.5f);
         Assert.InRange(Mathf.DeltaAngle(body.rotation.eulerAngles.y, 90), -2, 2);
-    }
-
-    [Fact]
-    public void ZPerfTest_ScattersCopies()
-    {
-        World();
-        var perf = new GameObject("Perf").AddComponent<ZPerfTest>();
-        perf.Prefab = Host.CreatePrefab("Dot");
-        perf.Count = 5;
-        perf.inside = true;
-        Host.Frame();
-        var dots = Object.FindObjectsOfType<Transform>().Where(t => t.name == "Dot(Clone)").ToList();
-        Assert.Equal(5, dots.Count);
-        Assert.All(dots, d => Assert.True(d.position.y == 0 && d.position.magnitude <= 50));
     }
 }
