@@ -90,9 +90,8 @@ public class LevelSelectionPanel : MonoBehaviour
                 this.amountScrolled = 0f;
             }
 
-            if (tp.Phase == TouchPhase.Ended)
+            if (tp.Phase == TouchPhase.Ended || tp.Phase == TouchPhase.Canceled)
             {
-                this.amountScrolled = 0f;
                 this.fingerId = -1;
             }
 

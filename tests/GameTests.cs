@@ -97,8 +97,13 @@ public class GameTests : Play
             rows.Select(r => $"{r.LevelIndexText.text} {r.ResultText.text} {r.BoatIcon.sprite.name} {r.GetComponent<Button>().interactable}"));
         Assert.Equal(0.5f, rows[2].BoatIcon.color.a);
         Assert.Equal("LevelEntry(Clone) is not interactable", Host.Click(rows[2].gameObject));
+        var pressed = Find("LevelEntry(Clone)#2");
+        Host.Press(pressed);
         Drag(540, 900, 540, 1300, 0.3f);
+        Host.Release(pressed); // the drag ends over the level it started on: a scroll, not a click
         Assert.True(Find("LevelList").transform.localPosition.y > 0, "the list scrolled");
+        Wait(2);
+        Assert.Equal("MainMenu", Scene);
         Click("LevelEntry(Clone)#2");
         Loaded("Level_2");
     }

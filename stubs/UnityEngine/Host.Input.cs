@@ -2,7 +2,9 @@
 // Keys and the mouse take effect at the start of the next frame (Input.BeginFrame). Press/Release/Click act on the UI at
 // once, as the event system would: Press sends OnPointerDown to the object's active handlers, Release sends OnPointerUp
 // and then the click (Button.onClick when the button is active and interactable; a Toggle flips), since the pointer
-// comes up over the object it went down on. While pressed, EventSystem.IsPointerOverGameObject() is true.
+// comes up over the object it went down on. While pressed, EventSystem.IsPointerOverGameObject() is true. Click is a
+// tap: unless the mouse is already held, the mouse goes down for one frame (the game's input sees a touch begin over
+// the UI) before the release, and comes up on the next frame.
 using System;
 using System.Linq;
 using UnityEngine.EventSystems;
@@ -19,7 +21,12 @@ namespace UnityEngine
         public static string Click(GameObject buttonObject)
         {
             string pressed = Press(buttonObject);
-            return pressed.StartsWith("pressed ") ? Release(buttonObject) : pressed;
+            if (!pressed.StartsWith("pressed ")) return pressed;
+            bool tap = !Input.GetMouseButton(0);
+            if (tap) { Input.Feed(KeyCode.Mouse0, true); Frame(); }
+            string released = Release(buttonObject);
+            if (tap) Input.Feed(KeyCode.Mouse0, false);
+            return released;
         }
 
         public static string Press(GameObject buttonObject)

@@ -21,7 +21,7 @@ namespace UnityEngine
         Mouse0 = 323, Mouse1, Mouse2,
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended }
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     /// <summary>There are no touches (GetTouch has none to give), so no Touch is ever made.</summary>
     public struct Touch
