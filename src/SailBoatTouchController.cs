@@ -127,7 +127,7 @@ public class SailBoatTouchController : MonoBehaviour
                     {
                         fingerIdSail = touch.FingerId;
                         lastSailTouch = touch.Position.x;
-                        break;
+                        continue;
                     }
                     if (!sail && fingerIdSteer == -1)
                     {
@@ -137,7 +137,7 @@ public class SailBoatTouchController : MonoBehaviour
                         {
                             Steering.Show(center);
                         }
-                        break;
+                        continue;
                     }
                 }
             }
@@ -168,7 +168,7 @@ public class SailBoatTouchController : MonoBehaviour
                 }
             }
 
-            if (touch.Phase == TouchPhase.Ended)
+            if (touch.Phase == TouchPhase.Ended || touch.Phase == TouchPhase.Canceled)
             {
                 if (touch.FingerId == fingerIdSail)
                 {
