@@ -242,4 +242,21 @@ public class RuleTests : Play
     [InlineData(3f, 0.5f, false)]
     public void PolygonArea_IsInside(float x, float y, bool inside) =>
         Assert.Equal(inside, new fenladex.PolygonArea(L.ToList()).IsInside(new Vector2(x, y)));
+
+    [Fact] // TouchInputV2: a mouse press already held when the input is enabled begins a touch there
+    public void TouchInput_PressHeldWhenEnabled_Begins()
+    {
+        Boot();
+        var input = Dependencies.Get<fenladex.input.TouchInputV2>();
+        input.Enable(false);
+        Host.SetMouse(new Vector2(100, 100), true);
+        Host.Frame();
+        input.Enable(true);
+        Host.Frame();
+        Assert.Equal((1, TouchPhase.Began), (input.TouchCount, input.Touch.Phase));
+        Host.SetMouse(new Vector2(100, 100), false);
+        Host.Frame();
+        Assert.Equal(TouchPhase.Ended, input.Touch.Phase);
+        Assert.False(Logged("KeyNotFoundException"));
+    }
 }

@@ -143,14 +143,15 @@ namespace fenladex.input
                     tp.DeltaTime = touch.deltaTime;
                     tp.IsOverGui = EventSystem.current.IsPointerOverGameObject(tp.FingerId);
 
-                    if (tp.Phase == TouchPhase.Began)
+                    // A finger already down when first seen counts from here.
+                    if (tp.Phase == TouchPhase.Began || !downAt.ContainsKey(tp.FingerId))
                     {
                         downAt[tp.FingerId] = tp.Position;
                         startedOnGui[tp.FingerId] = tp.IsOverGui;
                     }
 
                     // Keep track of how long finger has been stationary.
-                    if (tp.Phase == TouchPhase.Began || tp.Phase == TouchPhase.Moved)
+                    if (tp.Phase == TouchPhase.Began || tp.Phase == TouchPhase.Moved || !stationaryTime.ContainsKey(tp.FingerId))
                     {
                         stationaryTime[tp.FingerId] = 0f;
                     }
@@ -200,7 +201,8 @@ namespace fenladex.input
                     tp.Phase = TouchPhase.Stationary;
                 }
 
-                if (Input.GetMouseButtonDown(0))
+                // A press already held when first seen begins here.
+                if (Input.GetMouseButtonDown(0) || !downAt.ContainsKey(tp.FingerId))
                 {
                     tp.Phase = TouchPhase.Began;
                     downAt[tp.FingerId] = tp.Position;
