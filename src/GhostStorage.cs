@@ -92,7 +92,15 @@ public class GhostStorage : MonoBehaviour
             data = www.text;
         }
 
-        var paths = JsonMapper.ToObject<Response>(data);
+        Response paths;
+        try
+        {
+            paths = JsonMapper.ToObject<Response>(data);
+        }
+        catch (JsonException)
+        {
+            paths = null;
+        }
 
         if (paths == null)
         {

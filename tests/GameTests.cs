@@ -186,15 +186,19 @@ public class GameTests : Play
         Loaded("MainMenu");
     }
 
-    [Fact] // 6
-    public void Race_FetchFails_ShowsError_BackToMenu()
+    [Theory] // 6: no server, or an answer that isn't JSON
+    [InlineData(false, "GhostStorage.GetPaths")]
+    [InlineData(true, "Failed to parse Response")]
+    public void Race_FetchFails_ShowsError_BackToMenu(bool serve, string logged)
     {
-        Boot(save: Completed(1));
+        Boot(save: Completed(1), serve: serve);
+        Directory.CreateDirectory(Path.Combine(ServerDir, "Level_1-1"));
+        File.WriteAllText(Path.Combine(ServerDir, "Level_1-1", "bad.json"), "<html>502 Bad Gateway</html>");
         Click("LevelSelectBtn");
         Until(() => Find("LevelEntry(Clone)") != null, 3);
         Click("LevelEntry(Clone)");
         Until(() => Shown("Could not load your opponents. "), 5);
-        Assert.True(Logged("GhostStorage.GetPaths"));
+        Assert.True(Logged(logged));
         Wait(1);
         Click("OK");
         Loaded("MainMenu");
