@@ -212,8 +212,8 @@ public class BoatSelection : MonoBehaviour
     }
 
     private void ChangeBoat(int direction) {
-        if(boats == null) {
-            /* We're not in choose boat state */
+        if(boats == null || changeInProgress) {
+            /* We're not in choose boat state, or the last change still runs */
             return;
         }
 

@@ -393,6 +393,11 @@ public class GameTests : Play
         Assert.True(Saved().OwnBoat(BoatType.BathtubBoat) && Shown("New boat!") && Find("SelectBoatBtn") != null);
         Drag(900, 700, 200, 700, 0.3f);
         Until(() => Shown("An old boot") && Find("BuyBoatBtn") != null, 3);
+        Click("RightBtn");
+        Click("RightBtn"); // while the boat still changes: ignored
+        Until(() => Shown("A hot dog") && Find("BuyBoatBtn") != null, 3);
+        Click("BuyBoatBtn");
+        Assert.Equal((200, BoatType.HotdogBoat), (Save.Coins, Save.SelectedSmallBoat));
         Click("BackBtn");
         Until(() => !Texts().Any(t => t.Contains("old boot")), 2);
         Click("BackBtn");
