@@ -79,7 +79,7 @@ public class TrackRacer : MonoBehaviour
 			track.RacerReachedPoint(nextCheckpointIndex, this);
 
 			if (nextCheckpointIndex < checkpoints.Count - 1 || Lap < track.Laps) {
-				if (nextCheckpointIndex == checkpoints.Count - 1)
+				if (nextCheckpointIndex == 0)
 					Lap++;
 
 				nextCheckpointIndex = (nextCheckpointIndex + 1) % checkpoints.Count;
