@@ -55,7 +55,8 @@ public class LoadingScreen : MonoBehaviour {
 
         // Text
         var front = Text.localPosition;
-        tweener = Text.DOLocalMove(front + Vector3.right * 700, Duration).SetEase(ease);
+        tweener = Text.DOLocalMove(front + Vector3.right * 700, Duration).SetEase(ease)
+            .OnComplete(() => Text.localPosition = front);
 
         return def.Promise();
     }

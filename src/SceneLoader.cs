@@ -48,7 +48,7 @@ public class SceneLoader : MonoBehaviour {
 
 	public void HideLoadingScreen() {
 		if (loadingScreen != null) {
-			Destroy(loadingScreen);
+			Destroy(loadingScreen.gameObject);
 		}
 	}
 
