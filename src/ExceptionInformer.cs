@@ -13,6 +13,11 @@ public class ExceptionInformer : MonoBehaviour
         Application.logMessageReceived += onLog;
     }
 
+    private void OnDestroy()
+    {
+        Application.logMessageReceived -= onLog;
+    }
+
     private void onLog(string condition, string stackTrace, LogType type)
     {
         if ((type == LogType.Exception) || (type == LogType.Error))

@@ -51,6 +51,7 @@ public class MusicPlayer : MonoBehaviour, IMeventListener<Mevent> {
 
  	void OnDestroy() {
 		MeventDispatcher<Mevent>.Instance.RemoveListener(this);
+		SceneManager.sceneLoaded -= OnSceneLoaded;
  	}
 
 	private void OnSceneLoaded(Scene scene, LoadSceneMode loadMode) {

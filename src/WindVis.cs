@@ -27,11 +27,11 @@ public class WindVis : MonoBehaviour
 		var dir = windManager.WindDirection;
 
 		var pos = player.transform.position;
-		pos *= scan;
-		pos.x = Mathf.Round(pos.x);
-		pos.y = 2;
-		pos.z = Mathf.Round(pos.z);
 		pos /= scan;
+		pos.x = Mathf.Round(pos.x);
+		pos.z = Mathf.Round(pos.z);
+		pos *= scan;
+		pos.y = 2;
 
 		var startPos = pos - dir * ViewRadius;
 		var side = Vector3.Cross(dir, Vector3.up);

@@ -21,7 +21,7 @@ namespace fenladex
                         float l3 = Vector2.Distance(C, A);
                         float s = (l1 + l2 + l3)/2;
 
-                        area = Mathf.Sqrt(s*(s - l1)*(s - l2)*(s - l3));
+                        area = Mathf.Sqrt(Mathf.Max(0, s*(s - l1)*(s - l2)*(s - l3)));
                     }
                     return area;
                 }
