@@ -21,7 +21,7 @@ public class GenericDialogManager : MonoBehaviour {
     public GameObject Canvas {
         get {
             if (canvas == null)
-                canvas = GameObject.FindGameObjectWithTag("Canvas");
+                canvas = GameObject.FindGameObjectWithTag(Tags.Canvas);
 
             return canvas;
         }

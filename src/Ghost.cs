@@ -54,7 +54,7 @@ public class Ghost : MonoBehaviour
 		}
 
 
-		if (Path.GetPath().Count < 5) {
+		if (Path.GetPath().Count < PathEntry.StepSize) {
 			enabled = false;
 			return;
 		}
@@ -69,7 +69,7 @@ public class Ghost : MonoBehaviour
 		trans = transform;
 
 		lastEntry = PathEntry.GetEntry(Path.GetPath(), pathIndex);
-		pathIndex += 5;
+		pathIndex += PathEntry.StepSize;
 		nextEntry = PathEntry.GetEntry(Path.GetPath(), pathIndex);
 
 		lastTime = lastEntry.DeltaTime;
@@ -121,8 +121,8 @@ public class Ghost : MonoBehaviour
 
 		if (pos >= 1) {
 			// next movement
-			if (pathIndex + 5 < Path.GetPath().Count) {
-				pathIndex += 5;
+			if (pathIndex + PathEntry.StepSize < Path.GetPath().Count) {
+				pathIndex += PathEntry.StepSize;
 				lastEntry = nextEntry;
 				nextEntry = PathEntry.GetEntry(Path.GetPath(), pathIndex);
 
@@ -149,7 +149,7 @@ public class Ghost : MonoBehaviour
 		if (Path != null) {
 			Vector3 last = Vector3.zero;
 			var list = Path.GetPath();
-			for (int i = 0; i < list.Count; i += 5) {
+			for (int i = 0; i < list.Count; i += PathEntry.StepSize) {
 				var pos = PathEntry.ToVec3(list, i);
 				if (i > 0) {
 					Debug.DrawLine(last, pos);

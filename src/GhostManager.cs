@@ -111,7 +111,7 @@ public class GhostManager : MonoBehaviour
 				}
 				path.BoatType = newType;
 			}
-			if (!dict.ContainsKey(path.UserId) && path.UserId != "-") {
+			if (!dict.ContainsKey(path.UserId) && path.UserId != SocialWrapper.DefaultUsername) {
 				dict[path.UserId] = 1;
 			} else {
 				path.UserId = GetRandomUserName();
@@ -128,7 +128,7 @@ public class GhostManager : MonoBehaviour
 				continue;
 			}
 
-			if (list == null || list.Count < 5)
+			if (list == null || list.Count < PathEntry.StepSize)
 				continue;
 
 			var prefab = Dependencies.Get<BoatMap>().Get(path.BoatType);

@@ -30,7 +30,7 @@ public class Hud : MonoBehaviour, IMeventListener<Mevent> {
     public GameObject Canvas {
         get {
             if (canvas == null)
-                canvas = GameObject.FindGameObjectWithTag("Canvas");
+                canvas = GameObject.FindGameObjectWithTag(Tags.Canvas);
 
             return canvas;
         }

@@ -114,7 +114,7 @@ public class PathRecorder : MonoBehaviour, IMeventListener<Mevent>
                 var username = Dependencies.Get<SocialWrapper>().UserName;
                 var time = mevent.Time;
 
-                if ((username != "-") || (GameConfig.AllowNamelessPaths))
+                if ((username != SocialWrapper.DefaultUsername) || (GameConfig.AllowNamelessPaths))
                 {
                     if (time < currentLevel.BronzeTime*3f)
                     {

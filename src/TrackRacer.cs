@@ -54,7 +54,7 @@ public class TrackRacer : MonoBehaviour
 		get {
 			if (IsPlayer)  {
 				string str = Dependencies.Get<SocialWrapper>().UserName;
-				if (str == "-")
+				if (str == SocialWrapper.DefaultUsername)
 					return Localization.Get("fallback_self_name");
 				else
 					return str;

@@ -69,7 +69,7 @@ public class Tutorial : MonoBehaviour {
 			Persistent persistent = Dependencies.Get <Persistent> ();
 			bool addReward = persistent.SavedData.TutorialCompleteCount == 0;
 			if(addReward)
-				persistent.AddCoins(100);
+				persistent.AddCoins(GameConfig.CoinPrizeForTutorial);
 		}
 	}
 
