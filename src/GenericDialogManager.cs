@@ -36,7 +36,7 @@ public class GenericDialogManager : MonoBehaviour {
 
         var dialog = new Dialog {
             Message = message,
-            Deffered = deferred
+            Deferred = deferred
         };
         queue.Add(dialog);
 
@@ -80,7 +80,7 @@ public class GenericDialogManager : MonoBehaviour {
     }
 
     void OnButton(Dialog dialog) {
-        dialog.Deffered.Resolve(dialog.Message);
+        dialog.Deferred.Resolve(dialog.Message);
         Destroy(dialog.GameObj);
         if (queue.Contains(dialog)) {
             queue.Remove(dialog);
@@ -93,7 +93,7 @@ public class GenericDialogManager : MonoBehaviour {
 
     class Dialog {
         public GameObject GameObj;
-        public Deferred<string> Deffered;
+        public Deferred<string> Deferred;
         public string Message;
     }
 }

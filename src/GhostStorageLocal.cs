@@ -8,7 +8,7 @@ public class GhostStorageLocal : MonoBehaviour
 {
     private const int maxPaths = 3;
     private const string prefix = "level_";
-    private static List<RecordedPath> latestsPaths;
+    private static List<RecordedPath> latestPaths;
 
     public List<RecordedPath> GetLocalPaths(string levelId)
     {
@@ -26,7 +26,7 @@ public class GhostStorageLocal : MonoBehaviour
             storedPaths.Add(obj);
         }
 
-        latestsPaths = storedPaths;
+        latestPaths = storedPaths;
         return storedPaths;
     }
 
@@ -34,13 +34,13 @@ public class GhostStorageLocal : MonoBehaviour
     {
         float time = Time.realtimeSinceStartup;
 
-        if (latestsPaths.Count >= maxPaths)
+        if (latestPaths.Count >= maxPaths)
         {
             float highestTime = 0f;
             RecordedPath worstPath = null;
-            for (int i = 0; i < latestsPaths.Count; i++)
+            for (int i = 0; i < latestPaths.Count; i++)
             {
-                var path = latestsPaths[i];
+                var path = latestPaths[i];
                 if (path.Time > highestTime)
                 {
                     highestTime = path.Time;

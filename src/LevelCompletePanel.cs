@@ -57,8 +57,8 @@ public class LevelCompletePanel : MonoBehaviour {
         for (int i = 0; i < rows.Count; i++) {
             if (i == localUserIndex) {
                 // Find texts
-                var texts2 = rows[i].gameObject.GetComponentsInChildren<Text>();
-                foreach (var text in texts2) {
+                var rowTexts = rows[i].gameObject.GetComponentsInChildren<Text>();
+                foreach (var text in rowTexts) {
                     text.color = LocalUserColor;
                 }
             }

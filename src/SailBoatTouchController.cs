@@ -62,17 +62,17 @@ public class SailBoatTouchController : MonoBehaviour
 
         Steering.Hide(true);
 
-        ToogleSpinnaker(false);
+        ToggleSpinnaker(false);
         Spinnaker.onClick.AddListener(() =>
         {
-            ToogleSpinnaker(!SpinnakerActive);
+            ToggleSpinnaker(!SpinnakerActive);
         });
 
         UpdateSailSlider();
     }
 
 
-    void ToogleSpinnaker (bool b)
+    void ToggleSpinnaker (bool b)
     {
         SpinnakerActive = b;
         SpinnakerUpIcon.SetActive(!b);

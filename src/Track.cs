@@ -47,8 +47,8 @@ public class Track : MonoBehaviour
 
 	IEnumerator Start ()
 	{
-		GhostManager game = Dependencies.Get<Game>().GetComponent<GhostManager>();
-		yield return new WaitUntil(() => game.HasLoadedGhosts);
+		GhostManager ghostManager = Dependencies.Get<Game>().GetComponent<GhostManager>();
+		yield return new WaitUntil(() => ghostManager.HasLoadedGhosts);
 
 		visibleCheckpoints = new List<Checkpoint>();
 		for (int i = 0; i < VisibleCheckpointCount; ++i) {

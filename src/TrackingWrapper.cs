@@ -13,7 +13,7 @@ public class TrackingWrapper : MonoBehaviour {
 	/// <summary>
 	/// Becomes true once the first remote update has been handled, and is never reset.
 	/// </summary>
-	public bool HasRecievedRemoteSettings { get; private set; }
+	public bool HasReceivedRemoteSettings { get; private set; }
 
 	private fenladex.SimpleGoogleAnalytics google;
 
@@ -41,7 +41,7 @@ public class TrackingWrapper : MonoBehaviour {
 		InterstitialHelper.AdInterval = RemoteSettings.GetFloat("AdIntervalSeconds", 180);
 		InterstitialHelper.MinLevelsCompleteCount = RemoteSettings.GetInt("MinLevelsCompleteCount", 2);
 
-		HasRecievedRemoteSettings = true;
+		HasReceivedRemoteSettings = true;
 	}
 
 	private void LogScreen(string id) {

@@ -9,7 +9,7 @@ public class WindVis : MonoBehaviour
 	public float ViewRadius = 20;
 	public int LineCount = 20;
 
-	Collider tempColl;
+	Collider sailCollider;
 
 	void Start ()
 	{
@@ -17,7 +17,7 @@ public class WindVis : MonoBehaviour
 		windManager = Dependencies.Get<WindManager>();
 
 		sail = player.GetComponentInChildren<Sail>();
-		tempColl = sail.GetComponent<Collider>();
+		sailCollider = sail.GetComponent<Collider>();
 	}
 
 	void Update ()
@@ -51,7 +51,7 @@ public class WindVis : MonoBehaviour
 			var idx = i;
 			col.a = 0.5f - Mathf.Abs(mid - idx) * 0.05f;
 			if (col.a > 0.01f) {
-				if (tempColl.Raycast(ray, out hit, ViewRadius * 2)) {
+				if (sailCollider.Raycast(ray, out hit, ViewRadius * 2)) {
 					Debug.DrawRay(startPos, dir * hit.distance, col);
 					Debug.DrawRay(hit.point, sail.Force * ViewRadius, col);
 				}

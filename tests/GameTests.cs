@@ -531,7 +531,7 @@ public class GameTests : Play
         Assert.True(Logged("Analytics.CustomEvent silly {eventAction=social_auth, eventLabel=Success, value=1}"));
         Assert.Contains("t=screenview&cd=MainMenu", hits.ToString());
         Assert.Contains("t=event&ec=silly&ea=social_auth&el=Success&ev=1", hits.ToString());
-        Assert.True(Dependencies.Get<TrackingWrapper>().HasRecievedRemoteSettings);
+        Assert.True(Dependencies.Get<TrackingWrapper>().HasReceivedRemoteSettings);
         Assert.Equal((3, 180f, 2, false), (InterstitialHelper.MinAttempts, InterstitialHelper.AdInterval, InterstitialHelper.MinLevelsCompleteCount, GameConfig.AllowNamelessPaths));
     }
 }
