@@ -226,7 +226,7 @@ public class BoatSelection : MonoBehaviour
 
     private Vector3 SideOffset {
         get {
-            var screenAspect = (float)Screen.width / (float)Screen.height;
+            var screenAspect = (float)Screen.width / Screen.height;
             return Vector3.right * Mathf.Clamp(screenAspect * 10f, 7f, 14f);
         }
     }

@@ -20,7 +20,7 @@ public class CameraFovScreenRatio : MonoBehaviour
     {
         if (Time.frameCount % 10 == 0)
         {
-            float aspect = (float)Screen.width / (float)Screen.height;
+            float aspect = (float)Screen.width / Screen.height;
             cam.fieldOfView = Mathf.Lerp(PortraitFov, LandscapeFov, aspect - 0.5f);
         }
     }

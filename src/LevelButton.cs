@@ -27,7 +27,7 @@ public class LevelButton : MonoBehaviour {
 
     public void SetData(int presentationIndex, LevelInfo level, LevelResult levelResult, bool unlocked) {
         this.LevelInfo = level;
-        this.LevelIndexText.text = "#" + NumberFormatter.AddZero((presentationIndex + 1));
+        this.LevelIndexText.text = "#" + NumberFormatter.AddZero(presentationIndex + 1);
 
         this.Unlocked = unlocked;
 

@@ -91,8 +91,7 @@ public class LevelManager : MonoBehaviour
     public fenladex.LevelInfo GetLevelInfo(int index)
 	{
         // Throws for an index outside the list.
-        var levelInfo = LevelInfos[index];
-        return levelInfo;
+        return LevelInfos[index];
 	}
 
     public void LoadLevelByIndex(int index)

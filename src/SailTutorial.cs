@@ -18,7 +18,7 @@ public class SailTutorial : MonoBehaviour {
 
 	IEnumerator Start () {
 		yield return new WaitUntil (() => Dependencies.Get <Game> ().IsPlayerReady);
-		boaty = Dependencies.Get <Game> ().PlayerSailBoat;;
+		boaty = Dependencies.Get <Game> ().PlayerSailBoat;
 		touchIcon = Instantiate (SailTouchIconPrefab, transform, false).GetComponent<ImageStepAnim> ();
 
 		rectTrans = GetComponent<RectTransform> ();

@@ -11,7 +11,7 @@ public class SpinnakerTutorial : MonoBehaviour {
 
 	IEnumerator Start () {
 		yield return new WaitUntil (() => Dependencies.Get <Game> ().IsPlayerReady);
-		boaty = Dependencies.Get <Game> ().PlayerSailBoat;;
+		boaty = Dependencies.Get <Game> ().PlayerSailBoat;
 
 		spinnaker = boaty.GetComponentInChildren <Spinnaker>();
 	}

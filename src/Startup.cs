@@ -47,9 +47,7 @@ public class Startup : MonoBehaviour {
 	}
 
 	private void CheckRotationLock() {
-		bool allowLandscapeRotation = false;
-
-		allowLandscapeRotation = AndroidRotationLockUtil.AllowAutorotation();
+		bool allowLandscapeRotation = AndroidRotationLockUtil.AllowAutorotation();
 
 		// Both portrait orientations are always allowed.
 		Screen.autorotateToPortrait = true;

@@ -17,8 +17,7 @@ public class TableHelper
             row.localPosition = pos + posOffset;
             rows.Add(row);
 
-            Vector3 rowPos;
-            rowPos = new Vector3();
+            var rowPos = new Vector3();
             for (int x = 0; x < texts.GetLength(0); x++)
             {
                 var box = Object.Instantiate<GameObject>(textPrefab, row, false);

@@ -45,10 +45,9 @@ public class TrackingWrapper : MonoBehaviour {
 	}
 
 	private void LogScreen(string id) {
-		string screenId = id.ToString();
 		google.TrackScreen(id);
 		Analytics.CustomEvent("screen", new Dictionary<string, object>(){
-			{ "screenId", screenId }
+			{ "screenId", id }
 		});
 	}
 

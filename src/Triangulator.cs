@@ -43,7 +43,7 @@ public class Triangulator
         for (int v = nv - 1; nv > 2; )
         {
             if ((count--) <= 0)
-                return indices.ToArray();;
+                return indices.ToArray();
 
             int u = v;
             if (nv <= u)

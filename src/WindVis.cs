@@ -48,8 +48,7 @@ public class WindVis : MonoBehaviour
 		for (int i = 0; i < LineCount; ++i) {
 			ray.origin = startPos;
 
-			var idx = i;
-			col.a = 0.5f - Mathf.Abs(mid - idx) * 0.05f;
+			col.a = 0.5f - Mathf.Abs(mid - i) * 0.05f;
 			if (col.a > 0.01f) {
 				if (sailCollider.Raycast(ray, out hit, ViewRadius * 2)) {
 					Debug.DrawRay(startPos, dir * hit.distance, col);
